@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BugInfoHider : MonoBehaviour
+{
+    private void OnMouseDown()
+    {
+        BattleUI.instance.hideUnitInfo();
+    }
+}

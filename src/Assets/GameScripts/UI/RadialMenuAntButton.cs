@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RadialMenuAntButton : RadialMenuButton
+{
+    public DragDropAnt dragDrop;
+
+    public void show(int antId)
+    {
+        show();
+    }
+}

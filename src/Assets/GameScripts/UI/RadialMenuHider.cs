@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RadialMenuHider : MonoBehaviour
+{
+    public void onMouseDown()
+    {
+        BattleUI.instance.clearTurretPlaceSelection();
+    }
+}

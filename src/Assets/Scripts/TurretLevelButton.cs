@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TurretLevelButton : MonoBehaviour
+{
+	public int level;
+	public TurretUpgradeData.UpgradeClass turretClass;
+}

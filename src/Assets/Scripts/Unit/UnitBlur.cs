@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class UnitBlur : SpriteResizable
+{
+    public float duration;
+
+    public UnitBlur ()
+    {
+    }
+
+	void Start ()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RateGUI : MonoBehaviour {
+    public RateWindow window;
+    public LeaveFeedbackDialog leaveFeedbackDialog;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SelectDifficultyGUI : MonoBehaviour {
+    public SelectDifficultyWindow window;
+
+}

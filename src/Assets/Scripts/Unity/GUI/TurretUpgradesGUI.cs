@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TurretUpgradesGUI : MonoBehaviour {
+    public UpgradesWindow window;
+
+    public AnthillController anthillController;
+}

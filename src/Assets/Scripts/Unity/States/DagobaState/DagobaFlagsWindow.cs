@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class DagobaFlagsWindow : MonoBehaviour {
+    public UILabel text;
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class KingPlace : MonoBehaviour 
+{
+	void Start () 
+	{
+	}
+	
+	void Update () 
+	{
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class KingSkillSave: MonoBehaviour{
+	public string skillName;
+	public int level;
+	public int progress;
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class WinWindowView : MonoBehaviour 
+{
+
+	WinWindowController controller;
+	
+	void Awake () 
+	{
+		controller = FindObjectOfType <WinWindowController>();
+	}
+
+	public void startSpawnButtonsHandler()
+	{
+		controller.spawnButtons();
+	}
+}

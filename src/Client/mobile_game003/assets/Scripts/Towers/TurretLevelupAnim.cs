@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TurretLevelupAnim : MonoBehaviour {
+
+    public void onAnimCompleted()
+    {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MosquitoAnimEvents : MonoBehaviour
+{
+	public Mosquito owner;
+
+	public void onKilled ()
+	{
+		owner.onDeathAnimEnded();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MainMenuAnimationEvent : MonoBehaviour
+{
+    public void disableAnimatior()
+    {
+        GetComponent<Animator>().enabled = false;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CreditsGUI : MonoBehaviour 
+{
+    public CreditsWindow window;
+}

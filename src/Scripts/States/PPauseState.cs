@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class PPauseState : BaseState 
+{
+	public PuaseGUI gui;
+
+
+	public override void OnEnter ()
+	{
+		base.OnEnter ();
+		gui = GameObject.FindObjectOfType<PuaseGUI>();
+		gui.show();
+	}
+
+	public override void  OnExit ()
+	{
+		base.OnExit ();
+		gui.hide();
+		gui = null;
+	}
+
+	public void onRestartBattle()
+	{
+		States.Change<BattleState>(true);
+	}
+
+	public void onExitBattle()
+	{
+		States.Change<MapState>();
+	}
+
+	public void onResumeBattle()
+	{
+		States.Pop();
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ShellView : MonoBehaviour
+{
+
+	void Start ()
+	{
+	
+	}
+
+	void Update ()
+	{
+	
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class UploadParts : MonoBehaviour 
+{
+    public GameObject OriginalGlobalObject;
+    public GameObject []Parts;
+    
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BattleBuyGUI : MonoBehaviour 
+{
+    public BuyConsumablesWindow buyWindow;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BeforeFailGUI : MonoBehaviour 
+{
+    public BeforeFailWindow window;
+}
