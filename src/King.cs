@@ -14,7 +14,7 @@ public class King : Unit
     base.Awake();
 
     facingDir = facingDirection;
-    if (facingDir == Unit.FacingDirection.BR || facingDir == Unit.FacingDirection.UP) {
+    if (facingDir == Unit.FacingDirection.BR || facingDir == Unit.FacingDirection.TR) {
       facingRight = true;
     }
   }

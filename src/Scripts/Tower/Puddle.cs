@@ -60,7 +60,7 @@ public abstract class Puddle : SpriteResizable
             }
             else
             {
-                Debug.LogError("Cannot destroy Puddle. Curret state is : " + Global.instance.States.Current.ToString());
+                Debug.LogError("Cannot destroy Puddle. Curret state is : " + States.Current.ToString());
             }
         }
 		

@@ -1,4 +1,3 @@
-using Foundation.Tasks;
 using UnityEngine;
 
 public class LeaveFeedbackDialog : MonoBehaviour

@@ -16,7 +16,7 @@ public static class BaseGameSettings
         return position;
     }
 
-    public static Vector3 roundPosition005(Vector3 position)
+    public static Vector3 roundPosition005(this Vector3 position)
     {
         position.x = Mathf.RoundToInt(position.x * 384.0f) / 384.0f;
         position.y =  ((Mathf.FloorToInt(position.y * 384.0f)) + 0.5f) / 384.0f;
@@ -30,7 +30,7 @@ public static class BaseGameSettings
         return position;
     }
 
-    public static Vector3 gamePosition(Vector3 position)
+    public static Vector3 gamePosition(this Vector3 position)
     {
 		return new Vector3(position.x, position.y, position.y - 1f);
     }

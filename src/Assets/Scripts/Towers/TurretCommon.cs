@@ -110,7 +110,7 @@ public class TurretCommon : Turret
         GameObject result = null;
 
         List<GameObject> list = null;
-        if (type == Type.A01 ||
+        if (type == Type.A01_1 ||
             type == Type.A01_2 ||
             type == Type.B01_1 ||
             type == Type.B01_2 ||

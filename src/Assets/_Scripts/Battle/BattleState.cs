@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using SoundManager;
 
 #if UNITY_EDITOR
 using UnityEditor;

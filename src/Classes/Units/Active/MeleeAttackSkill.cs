@@ -60,14 +60,14 @@ public class MeleeAttackSkill : UnitActiveSkill
 	{
 		target.Value = unit.getEnemyForMeleeAttack();
 		
-		if (unit.isEnemyInMelee(target.Value))
+		if (unit.isEnemyInMelee(target.Value, false))
 		{
 			attackEnemy(target.Value);
 		}
 		if (!fsm.IsSwitchingState)
 		{
 			GameObject enemyForMelee = unit.getEnemyForMeleeAttackInSight(target.Value);
-			if (unit.isEnemyInSight(enemyForMelee))
+			if (unit.isEnemyInSight(enemyForMelee, false))
 			{
 				moveUnitToTarget(enemyForMelee);
 			}

@@ -30,7 +30,7 @@ public class AnthillState : BaseState
 
     private void onUseNewSkill(KingUpgradesWindow.SkillType skillType)
     {
-        if (skillType == KingUpgradesWindow.SkillType.Armor || skillType == KingUpgradesWindow.SkillType.Hp)
+        if (skillType == KingUpgradesWindow.SkillType.Armor || skillType == KingUpgradesWindow.SkillType.Sword)
         {
             Destroy(_king);
             createKing();

@@ -29,7 +29,7 @@ public class DialogWindow : MonoBehaviour {
         gameObject.SetActive(true);
 
         currentText = LocDB.Get(replyData.text);
-        if (replyData.character == DialogReplyData.Character.Red) {
+        if (replyData.side == DialogReplyData.ReplySide.Left) {
             left.SetActive(true);
             right.SetActive(false);
 

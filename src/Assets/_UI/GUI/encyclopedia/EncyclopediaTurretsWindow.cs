@@ -42,7 +42,7 @@ public class EncyclopediaTurretsWindow : MonoBehaviour
 		EncyclopediaTurretButton firstBttn = null;
 		foreach (EncyclopediaTurretButton bttn in bttns) {
 			bttn.init(this);
-			if (bttn.type == Turret.Type.bow) {
+			if (bttn.type == Turret.Type.A01_1) {
 				firstBttn = bttn;
 			}
 		}

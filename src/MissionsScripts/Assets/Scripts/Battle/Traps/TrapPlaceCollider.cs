@@ -17,7 +17,7 @@ public class TrapPlaceCollider : MonoBehaviour {
 	public void init(TrapLevelData data_) {
 		_data = data_;
 
-		if(_data.trapType == TrapLevelData.Type.Main || _data.trapType ==
+		if(_data.trapType == TrapLevelData.Type.Mine || _data.trapType ==
 			TrapLevelData.Type.FingerOfTranclucation)
 		{
 			_canBePlaced = true;
@@ -32,7 +32,7 @@ public class TrapPlaceCollider : MonoBehaviour {
 	
 	void OnTriggerEnter2D(Collider2D c) {
 
-        if (_data == null || _data.trapType == TrapLevelData.Type.Main || _data.trapType ==
+        if (_data == null || _data.trapType == TrapLevelData.Type.Mine || _data.trapType ==
 			TrapLevelData.Type.FingerOfTranclucation)
 		{
 			return;
@@ -51,7 +51,7 @@ public class TrapPlaceCollider : MonoBehaviour {
 	
 	void OnTriggerExit2D(Collider2D c) {
 		
-        if (_data == null || _data.trapType == TrapLevelData.Type.Main || _data.trapType ==
+        if (_data == null || _data.trapType == TrapLevelData.Type.Mine || _data.trapType ==
 			TrapLevelData.Type.FingerOfTranclucation)
 		{
 			return;

@@ -1,0 +1,4 @@
+public interface IClonable
+{
+    IClonable clone();
+}

@@ -1,0 +1,55 @@
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+namespace HutongGames.PlayMaker.Actions
+{
+	// Base of the idle actions: looks for enemies on entry, and asks the unit's AI for the next point of its way.
+	public class UnitIdleState : UnitState
+	{
+		public FsmGameObject target;
+
+		protected void checkOnEnter()
+		{
+			GameObject enemy = this.unit.getRealEnemyInMelee(null, false);
+			if (enemy != null)
+			{
+				this.onEnemyInMelee(enemy);
+				return;
+			}
+			enemy = this.unit.getRealEnemyInSight(null, false);
+			if (enemy != null)
+			{
+				this.onEnemyInSight(enemy);
+			}
+		}
+
+		// Sends the unit on to its AI's next checkpoint; false when it has none.
+		protected bool checkNextMovePoint()
+		{
+			if (this.unit.ai == null || this.Fsm.IsSwitchingState)
+			{
+				return false;
+			}
+			Vector2 point = this.unit.ai.getNextCheckpoint();
+			if (point == Vector2.zero || this.unit.isDead())
+			{
+				return false;
+			}
+			this.Fsm.GetFsmVector2("targetPoint").Value = point;
+			this.Fsm.Event("MoveToPoint");
+			return true;
+		}
+
+		protected virtual void onEnemyInSight(GameObject enemy)
+		{
+			this.target.Value = enemy;
+			this.Fsm.Event("EnemyInSight");
+		}
+
+		protected virtual void onEnemyInMelee(GameObject enemy)
+		{
+			this.target.Value = enemy;
+			this.Fsm.Event("EnemyInMelee");
+		}
+	}
+}
