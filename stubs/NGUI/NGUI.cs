@@ -160,14 +160,14 @@ public class UIToggle : MonoBehaviour
 	public int group;
 	public bool startsActive;
 	bool mValue;
-	bool started;
+	bool mStarted;
 
 	public bool value
 	{
-		get { return started ? mValue : startsActive; }
+		get { return mStarted ? mValue : startsActive; }
 		set
 		{
-			if (!started) { startsActive = value; return; }
+			if (!mStarted) { startsActive = value; return; }
 			if (mValue == value) return;
 			if (value && group != 0)
 				foreach (UIToggle t in FindObjectsOfType<UIToggle>())
@@ -180,7 +180,7 @@ public class UIToggle : MonoBehaviour
 		}
 	}
 
-	void Start() { if (!started) { started = true; mValue = startsActive; } }
+	void Start() { if (!mStarted) { mStarted = true; mValue = startsActive; } }
 	void Awake() { Start(); }
 	public void OnClick() { if (enabled) value = !value; }
 }

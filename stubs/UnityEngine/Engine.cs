@@ -48,7 +48,7 @@ namespace UnityEngine
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static bool runInBackground;
 		public static int targetFrameRate;
-		public static string loadedLevelName = "";
+		public static string loadedLevelName { get; internal set; } = "";
 		// The Unity player's reachability; the machines here have no network.
 		public static NetworkReachability internetReachability = NetworkReachability.NotReachable;
 		public static readonly List<string> openedUrls = new List<string>();

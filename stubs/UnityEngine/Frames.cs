@@ -50,13 +50,19 @@ namespace UnityEngine
 			frameCount++;
 		}
 
-		// Destroys every object, kept ones too, and sets time back: a fresh start for the next test.
+		// The player opens its first scene: the objects made next belong to it.
+		public static void OpenScene(string name) { Application.loadedLevelName = name; }
+
+		// Empties the scene (objects kept by DontDestroyOnLoad stay, as across a scene change) and sets time
+		// back: a fresh start for the next test.
 		public static void Reset()
 		{
-			foreach (GameObject go in GameObject.scene.ToArray()) if (go.transform.parent == null) go.destroyNow();
-			GameObject.scene.Clear();
-			toDestroy.Clear(); endOfFrame.Clear(); Errors.Clear();
+			foreach (var pair in toDestroy.ToArray()) pair.Key.destroyNow();
+			toDestroy.Clear(); endOfFrame.Clear();
 			pendingLevel = null; fixedAccumulator = 0;
+			foreach (GameObject go in GameObject.scene.ToArray())
+				if (go.transform.parent == null && !go.keepOnLoad) go.destroyNow();
+			Errors.Clear();
 			Time.reset();
 			Application.loadedLevelName = "";
 		}
@@ -255,7 +261,7 @@ namespace UnityEngine
 
 		internal static bool serialized(FieldInfo f)
 		{
-			if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsNotSerialized) return false;
+			if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
 		}

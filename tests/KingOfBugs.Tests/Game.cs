@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The engine, Global and States are process-wide, as in the game: each test starts from an empty scene, no
+// state, and a fresh profile in a temporary PlayerPrefs folder.
+public abstract class GameTest : IDisposable
+{
+	static GameTest()
+	{
+		string folder = Path.Combine(Path.GetTempPath(), "kob-tests-" + Environment.ProcessId);
+		Environment.SetEnvironmentVariable("KOB_DATA_PATH", folder);
+		UnityEngine.Random.InitState(1);
+	}
+
+	protected GameTest()
+	{
+		Frames.Reset();
+		GameObject states = GameObject.Find("States");
+		if (states != null)
+		{
+			UnityEngine.Object.DestroyImmediate(states);
+		}
+		PlayerPrefs.DeleteAll();
+		Global.instance.playerManager.resetPlayer();
+	}
+
+	public void Dispose()
+	{
+		Time.timeScale = 1;
+	}
+
+	protected static T add<T>(GameObject parent, string name) where T : Component
+	{
+		var go = new GameObject(name);
+		if (parent != null)
+		{
+			go.transform.parent = parent.transform;
+		}
+		return go.AddComponent<T>();
+	}
+}
