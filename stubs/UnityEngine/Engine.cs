@@ -37,7 +37,7 @@ namespace UnityEngine
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); Frames.Errors.Add("" + message); }
-		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); Frames.Errors.Add(e.ToString()); }
+		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); Frames.Errors.Add("Exception: " + e); }
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -65,7 +65,7 @@ namespace UnityEngine
 			}
 		}
 		public static void LoadLevel(string name) { Debug.Log("LoadLevel " + name); Frames.pendingLevel = name; }
-		public static void LoadLevelAdditive(string name) { Debug.Log("LoadLevelAdditive " + name); }
+		public static void LoadLevelAdditive(string name) { Debug.Log("LoadLevelAdditive " + name); Frames.additive.Add(name); }
 		public static void OpenURL(string url) { openedUrls.Add(url); Debug.Log("OpenURL " + url); }
 		public static void RegisterLogCallback(LogCallback handler) { }
 	}

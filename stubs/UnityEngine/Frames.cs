@@ -13,12 +13,15 @@ namespace UnityEngine
 	{
 		public const float DefaultDelta = 1f / 30f;
 		public static int frameCount { get; private set; }
+		// Scenes are not in the repository: whoever runs the game may say what a scene holds, made when it loads.
+		public static readonly Dictionary<string, Action> SceneContents = new Dictionary<string, Action>();
 		// Errors and exceptions logged through Debug (what Unity's console would show in red).
 		public static readonly List<string> Errors = new List<string>();
 		static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly List<Coroutine> endOfFrame = new List<Coroutine>();
 		static float fixedAccumulator;
 		internal static string pendingLevel;
+		internal static readonly List<string> additive = new List<string>();
 		internal static bool inFixed;
 
 		public static void Run(int count) { for (int i = 0; i < count; ++i) Step(DefaultDelta); }
@@ -26,6 +29,9 @@ namespace UnityEngine
 
 		public static void Step(float unscaledDelta)
 		{
+			// What was asked between frames belongs to the end of the frame before.
+			endFrame();
+			frameCount++;
 			Time.advance(unscaledDelta);
 			foreach (MonoBehaviour b in live())
 				if (!b.started && running(b)) { b.started = true; Lifecycle.call(b, "Start", null); }
@@ -44,10 +50,21 @@ namespace UnityEngine
 					if (!co.done && ready(co)) step(co, true);
 			foreach (MonoBehaviour b in live()) if (b.started && running(b)) Lifecycle.call(b, "LateUpdate", null);
 			foreach (Coroutine co in endOfFrame.ToArray()) { endOfFrame.Remove(co); co.waitingFor = null; step(co, true); }
+			endFrame();
+		}
+
+		static void endFrame()
+		{
 			foreach (var pair in toDestroy.ToArray())
 				if (pair.Value <= Time.time) { toDestroy.Remove(pair); pair.Key.destroyNow(); }
 			if (pendingLevel != null) loadLevel();
-			frameCount++;
+			foreach (string level in additive.ToArray()) { additive.Remove(level); make(level); }
+		}
+
+		static void make(string level)
+		{
+			Action contents;
+			if (SceneContents.TryGetValue(level, out contents)) contents();
 		}
 
 		// The player opens its first scene: the objects made next belong to it.
@@ -59,10 +76,11 @@ namespace UnityEngine
 		{
 			foreach (var pair in toDestroy.ToArray()) pair.Key.destroyNow();
 			toDestroy.Clear(); endOfFrame.Clear();
-			pendingLevel = null; fixedAccumulator = 0;
+			pendingLevel = null; additive.Clear(); fixedAccumulator = 0;
 			foreach (GameObject go in GameObject.scene.ToArray())
 				if (go.transform.parent == null && !go.keepOnLoad) go.destroyNow();
 			Errors.Clear();
+			SceneContents.Clear();
 			Time.reset();
 			Application.loadedLevelName = "";
 		}
@@ -75,6 +93,7 @@ namespace UnityEngine
 				if (go.transform.parent == null && !go.keepOnLoad) go.destroyNow();
 			Application.loadedLevelName = level;
 			Debug.Log("Scene loaded: " + level);
+			make(level);
 		}
 
 		static IEnumerable<MonoBehaviour> live()

@@ -28,9 +28,11 @@ public abstract class GameTest : IDisposable
 		Global.instance.playerManager.resetPlayer();
 	}
 
+	// An exception that the engine caught in a callback fails the test that caused it.
 	public void Dispose()
 	{
 		Time.timeScale = 1;
+		Assert.DoesNotContain(Frames.Errors, e => e.StartsWith("Exception:"));
 	}
 
 	protected static T add<T>(GameObject parent, string name) where T : Component

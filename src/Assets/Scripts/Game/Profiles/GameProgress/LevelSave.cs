@@ -4,7 +4,7 @@ using System;
 
 [Serializable]
 public class AchievementsProgressSave {
-    List<Turret.Type> turretTopLevels = new List<Turret.Type>();
+    public List<Turret.Type> turretTopLevels = new List<Turret.Type>();
 
     public bool addSpec(Turret.Type type) {
         foreach (var tt in turretTopLevels) {
