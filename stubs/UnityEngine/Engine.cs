@@ -147,13 +147,19 @@ namespace UnityEngine
 	}
 
 	public sealed class GUILayoutOption { }
-	// Immediate-mode GUI draws nothing here; buttons are never pressed.
+	// Immediate-mode GUI draws nothing here; a button is pressed only when a test presses it for the next OnGUI.
 	public static class GUILayout
 	{
+		public static string pressed;
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
 		public static void EndScrollView() { }
 		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		public static bool Button(string text, params GUILayoutOption[] options)
+		{
+			if (text != pressed) return false;
+			pressed = null;
+			return true;
+		}
 	}
 
 	public static class Caching { public static bool CleanCache() { return true; } }

@@ -49,6 +49,7 @@ namespace UnityEngine
 				foreach (Coroutine co in b.coroutines.ToArray())
 					if (!co.done && ready(co)) step(co, true);
 			foreach (MonoBehaviour b in live()) if (b.started && running(b)) Lifecycle.call(b, "LateUpdate", null);
+			foreach (MonoBehaviour b in live()) if (b.started && running(b)) Lifecycle.call(b, "OnGUI", null);
 			foreach (Coroutine co in endOfFrame.ToArray()) { endOfFrame.Remove(co); co.waitingFor = null; step(co, true); }
 			endFrame();
 		}

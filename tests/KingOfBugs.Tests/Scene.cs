@@ -56,9 +56,13 @@ public static class Scene
 	}
 
 	// A prefab: built the same way, kept out of the scene, as Resources or a prefab field holds it.
-	public static T prefab<T>(string name) where T : Component
+	public static T prefab<T>(string name, Action<T> setup = null) where T : Component
 	{
 		T component = make<T>(name);
+		if (setup != null)
+		{
+			setup(component);
+		}
 		Resources.Register("test-prefabs/" + name + component.GetInstanceID(), component.gameObject);
 		return component;
 	}

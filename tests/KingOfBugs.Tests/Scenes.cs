@@ -8,8 +8,24 @@ public static class Scenes
 		MainMenuController menu = Scene.make<MainMenuController>();
 		menu.mainMenu.SetActive(false);
 		Scene.make<CreditsGUI>().window.gameObject.SetActive(false);
-		Scene.make<SettingsGUI>();
+		settings();
+		RateGUI rate = Scene.make<RateGUI>();
+		rate.window.gameObject.SetActive(false);
+		rate.leaveFeedbackDialog.gameObject.SetActive(false);
 		return menu;
+	}
+
+	// The settings window prefab: its sliders and the mute toggle call the window as the prefab wires them.
+	public static SettingsGUI settings()
+	{
+		SettingsGUI gui = Scene.make<SettingsGUI>();
+		gui.settingsPrefab = Scene.prefab<SettingsWindow>("settings", window =>
+		{
+			window.musicSlider.onChange.Add(new EventDelegate(window, "changeMusic"));
+			window.soundSlider.onChange.Add(new EventDelegate(window, "changeSound"));
+			Scene.make<UIToggle>(window.gameObject, "mute").onChange.Add(new EventDelegate(window, "muteSound"));
+		}).gameObject;
+		return gui;
 	}
 
 	// The loading screen's GUI sits under the root object that it keeps across the load.

@@ -37,6 +37,7 @@ public class SettingsWindow : MonoBehaviour {
         Global.instance.soundManager.soundVolume = tempSound;
         Global.instance.soundManager.musicVolume = tempMusic;
         Global.instance.soundManager.muteMusic = tempMute;
+        Global.instance.soundManager.muteSound = tempMute;
     }
 
     public void onAcceptClick() {
