@@ -55,6 +55,18 @@ public static class Scene
 		}
 	}
 
+	// A list field of the scene: count children built the same way.
+	public static List<T> many<T>(Component parent, string name, int count) where T : Component
+	{
+		var list = new List<T>();
+		for (int i = 0; i < count; ++i)
+		{
+			list.Add(typeof(T) == typeof(Transform) ? (T)(Component)new GameObject(name + i).transform : make<T>(parent.gameObject, name + i));
+			list[i].transform.parent = parent.transform;
+		}
+		return list;
+	}
+
 	// A prefab: built the same way, kept out of the scene, as Resources or a prefab field holds it.
 	public static T prefab<T>(string name, Action<T> setup = null) where T : Component
 	{

@@ -28,6 +28,20 @@ public static class Scenes
 		return gui;
 	}
 
+	// A change to a state of another scene, through the loading screen as the player sees it: the loading
+	// scene closes over the old scene, the new scene (made by contents) loads, the loading screen opens.
+	public static void load(System.Action change, System.Action contents)
+	{
+		SimpleLoadingGUI gui = null;
+		Frames.SceneContents["loading"] = () => gui = loading();
+		change();
+		Frames.Run(1);
+		Frames.SceneContents[States.State<SimpleLoadingState>().stateToLoad.stateScene] = contents;
+		gui.onClosed();
+		Frames.Run(1);
+		gui.onOpened();
+	}
+
 	// The loading screen's GUI sits under the root object that it keeps across the load.
 	public static SimpleLoadingGUI loading()
 	{
@@ -46,10 +60,59 @@ public static class Scenes
 		window.bttn3.difficulty = SelectDifficultyBttn.Difficulty.Hardcore;
 		foreach (SelectDifficultyBttn b in new[] { window.bttn1, window.bttn2, window.bttn3 })
 		{
+			b.gameObject.AddComponent<BoxCollider>();
 			b.gameObject.AddComponent<UIToggle>().group = 1;
 			b.GetComponent<UIToggle>().onChange.Add(new EventDelegate(window, "onSelectDiff"));
 		}
 		window.gameObject.SetActive(false);
+		GameObject flags = Scene.make<FlagsController>().gameObject;
+		for (int id = 1; id <= 3; ++id)
+		{
+			var go = new GameObject("flag" + id) { tag = "MapFlag" };
+			go.transform.parent = flags.transform;
+			MapFlag flag = go.AddComponent<MapFlag>();
+			flag.id = id;
+			flag.icon = Scene.make<UISprite>(go, "icon");
+			flag.flagImg = Scene.make<UISprite>(go, "flagImg");
+		}
+		dialogs();
+		dagoba();
+		return gui;
+	}
+
+	public static DialogGUI dialogs()
+	{
+		DialogGUI gui = Scene.make<DialogGUI>();
+		gui.dialogPrefab = Scene.prefab<DialogWindow>("dialog", window =>
+		{
+			foreach (UI2DSprite icon in new[] { window.leftIcon, window.rightIcon, window.comicsSprite })
+			{
+				icon.sprite2D = new Sprite();
+				icon.gameObject.AddComponent<SpriteResizable>();
+			}
+		}).gameObject;
+		return gui;
+	}
+
+	// The advisor's window and the Resources prefabs it fills itself from.
+	public static DagobaGUI dagoba()
+	{
+		DagobaGUI gui = Scene.make<DagobaGUI>();
+		gui.window.gameObject.SetActive(false);
+		Resources.Register("dagoba/dagoba_ants", Scene.make<DagobaAntsWindow>().gameObject);
+		DagobaKingTrapsWindow kingTraps = Scene.make<DagobaKingTrapsWindow>();
+		kingTraps.onePos = Scene.many<Transform>(kingTraps, "one", 1);
+		kingTraps.twoPos = Scene.many<Transform>(kingTraps, "two", 2);
+		kingTraps.threePos = Scene.many<Transform>(kingTraps, "three", 3);
+		kingTraps.roundPrefab = kingTraps.rectPrefab = Scene.prefab<DagobaKingTrapIcon>("icon").gameObject;
+		Resources.Register("dagoba/dagoba_king_traps", kingTraps.gameObject);
+		Resources.Register("dagoba/dagoba_tips", Scene.make<DagobaTipsWindow>().gameObject);
+		Resources.Register("dagoba/dagoba_turrets", Scene.make<DagobaTurretsWindow>().gameObject);
+		Resources.Register("dagoba/dagoba_flags", Scene.make<DagobaFlagsWindow>().gameObject);
+		DagobaKingWindow king = Scene.make<DagobaKingWindow>();
+		king.properties = Scene.many<SkillPropertyView>(king, "property", 4);
+		Resources.Register("dagoba/dagoba_king", king.gameObject);
+		Scene.make<BillingGUI>();
 		return gui;
 	}
 
