@@ -18,6 +18,11 @@ public static class Scene
 
 	public static T make<T>(GameObject parent, string name) where T : Component
 	{
+		return make<T>(parent, name, true);
+	}
+
+	static T make<T>(GameObject parent, string name, bool activate) where T : Component
+	{
 		var go = new GameObject(name);
 		go.SetActive(false);
 		if (parent != null)
@@ -27,7 +32,7 @@ public static class Scene
 		T component = go.AddComponent<T>();
 		go.AddComponent<Animator>();
 		wire(component, 0, new List<Type> { typeof(T) });
-		go.SetActive(true);
+		go.SetActive(activate);
 		return component;
 	}
 
@@ -55,6 +60,14 @@ public static class Scene
 		}
 	}
 
+	// One more component of the scene's object (built inactive), wired the same way.
+	public static T add<T>(GameObject go) where T : Component
+	{
+		T component = go.GetComponent<T>() ?? go.AddComponent<T>();
+		wire(component, 0, new List<Type> { typeof(T) });
+		return component;
+	}
+
 	// A list field of the scene: count children built the same way.
 	public static List<T> many<T>(Component parent, string name, int count) where T : Component
 	{
@@ -67,15 +80,16 @@ public static class Scene
 		return list;
 	}
 
-	// A prefab: built the same way, kept out of the scene, as Resources or a prefab field holds it.
-	public static T prefab<T>(string name, Action<T> setup = null) where T : Component
+	// A prefab: built the same way, kept out of the scene (it never wakes), as Resources or a prefab field holds it.
+	public static T prefab<T>(string name, Action<T> setup = null, string path = null) where T : Component
 	{
-		T component = make<T>(name);
+		T component = make<T>(null, name, false);
 		if (setup != null)
 		{
 			setup(component);
 		}
-		Resources.Register("test-prefabs/" + name + component.GetInstanceID(), component.gameObject);
+		Resources.Register(path ?? "test-prefabs/" + name + component.GetInstanceID(), component.gameObject);
+		component.gameObject.SetActive(true);
 		return component;
 	}
 

@@ -99,21 +99,107 @@ public static class Scenes
 	{
 		DagobaGUI gui = Scene.make<DagobaGUI>();
 		gui.window.gameObject.SetActive(false);
-		Resources.Register("dagoba/dagoba_ants", Scene.make<DagobaAntsWindow>().gameObject);
-		DagobaKingTrapsWindow kingTraps = Scene.make<DagobaKingTrapsWindow>();
-		kingTraps.onePos = Scene.many<Transform>(kingTraps, "one", 1);
-		kingTraps.twoPos = Scene.many<Transform>(kingTraps, "two", 2);
-		kingTraps.threePos = Scene.many<Transform>(kingTraps, "three", 3);
-		kingTraps.roundPrefab = kingTraps.rectPrefab = Scene.prefab<DagobaKingTrapIcon>("icon").gameObject;
-		Resources.Register("dagoba/dagoba_king_traps", kingTraps.gameObject);
-		Resources.Register("dagoba/dagoba_tips", Scene.make<DagobaTipsWindow>().gameObject);
-		Resources.Register("dagoba/dagoba_turrets", Scene.make<DagobaTurretsWindow>().gameObject);
-		Resources.Register("dagoba/dagoba_flags", Scene.make<DagobaFlagsWindow>().gameObject);
-		DagobaKingWindow king = Scene.make<DagobaKingWindow>();
-		king.properties = Scene.many<SkillPropertyView>(king, "property", 4);
-		Resources.Register("dagoba/dagoba_king", king.gameObject);
+		Scene.prefab<DagobaAntsWindow>("DagobaAntsWindow", null, "dagoba/dagoba_ants");
+		GameObject icon = Scene.prefab<DagobaKingTrapIcon>("icon").gameObject;
+		Scene.prefab<DagobaKingTrapsWindow>("king_traps", w =>
+		{
+			w.onePos = Scene.many<Transform>(w, "one", 1);
+			w.twoPos = Scene.many<Transform>(w, "two", 2);
+			w.threePos = Scene.many<Transform>(w, "three", 3);
+			w.roundPrefab = w.rectPrefab = icon;
+		}, "dagoba/dagoba_king_traps");
+		Scene.prefab<DagobaTipsWindow>("DagobaTipsWindow", null, "dagoba/dagoba_tips");
+		Scene.prefab<DagobaTurretsWindow>("DagobaTurretsWindow", null, "dagoba/dagoba_turrets");
+		Scene.prefab<DagobaFlagsWindow>("DagobaFlagsWindow", null, "dagoba/dagoba_flags");
+		Scene.prefab<DagobaKingWindow>("king", w => w.properties = Scene.many<SkillPropertyView>(w, "property", 4), "dagoba/dagoba_king");
 		Scene.make<BillingGUI>();
 		return gui;
+	}
+
+	// The Anthill: the object tagged "MainObject" with the hub and the windows of its popups, the popups'
+	// own GUIs, the king and fence previews' prefabs.
+	public static AnthillController anthill()
+	{
+		var root = new GameObject("MainObject") { tag = "MainObject" };
+		root.SetActive(false);
+		root.AddComponent<UIPanel>();
+		root.AddComponent<Animator>();
+		AnthillController hub = Scene.add<AnthillController>(root);
+		KingUpgradesWindow king = Scene.add<KingUpgradesWindow>(root);
+		TrapsWindow traps = Scene.add<TrapsWindow>(root);
+		ShopWindow shop = Scene.add<ShopWindow>(root);
+		AnthillTutorialManager tutorial = Scene.add<AnthillTutorialManager>(root);
+		hub.anthillTutorail = tutorial;
+		hints(tutorial, tutorial.upgradesButton, tutorial.skillsButton, tutorial.trapsButton, tutorial.shopButton);
+
+		king.properties = Scene.many<SkillPropertyView>(king, "property", 4);
+		tab(king.attackToggle, king, "onAttackTabClick", king.attackGrid);
+		tab(king.defenceToggle, king, "onDefenceTabClick", king.defenceGrid);
+		tab(king.fenceToggle, king, "onFenceTabClick", king.fenceGrid);
+		foreach (SkillLevelIcon icon in new[] { king.progressIcon1, king.progressIcon2, king.progressIcon3 })
+		{
+			UIToggle t = icon.gameObject.AddComponent<UIToggle>();
+			t.group = 11;
+			t.onChange.Add(new EventDelegate(king, "onLevelButtonClick"));
+		}
+		king.skillListSwordItemPrefab = listItem<KingSwordSkillListItem>(12, i => i.properties = Scene.many<SkillPropertyView>(i, "property", 4));
+		king.skillListArmorItemPrefab = listItem<KingArmorSkillListItem>(12, i => i.properties = Scene.many<SkillPropertyView>(i, "property", 4));
+		king.skillListFenceItemPrefab = listItem<KingFenceSkillListItem>(12, i => i.properties = Scene.many<SkillPropertyView>(i, "property", 4));
+
+		traps.trapBttnPrfb = listItem<TrapWindowListItem>(13);
+		traps.grid.gameObject.AddComponent<UIGrid>();
+		traps.inventory = Scene.many<TrapWindowInventotyItem>(traps, "slot", 3);
+		foreach (TrapProgressIcon icon in new[] { traps.progressIcon1, traps.progressIcon2, traps.progressIcon3 })
+		{
+			UIToggle t = icon.gameObject.AddComponent<UIToggle>();
+			t.group = 14;
+			t.onChange.Add(new EventDelegate(traps, "onUpgradeIconToggle"));
+		}
+
+		shop.bankTab.buttons = Scene.many<BankItem>(shop.bankTab, "item", 8);
+		foreach (BankItem item in shop.bankTab.buttons)
+		{
+			item.button.onClick.Add(new EventDelegate(shop.bankTab, "onBuyClick"));
+		}
+		root.SetActive(true);
+
+		TurretUpgradesGUI upgradesGUI = Scene.make<TurretUpgradesGUI>();
+		Object.Destroy(upgradesGUI.anthillController.gameObject);
+		upgradesGUI.anthillController = hub;
+		UpgradesWindow upgrades = upgradesGUI.window;
+		upgrades.buttons = Scene.many<UpgradeTurretButton>(upgrades, "upgrade", Global.instance.turretUpgradesDB.Count);
+		for (int i = 0; i < upgrades.buttons.Count; ++i)
+		{
+			upgrades.buttons[i].type = Global.instance.turretUpgradesDB[i].type;
+			UIToggle t = upgrades.buttons[i].gameObject.AddComponent<UIToggle>();
+			t.group = 15;
+			t.onChange.Add(new EventDelegate(upgrades, "onIconClick"));
+		}
+		upgrades.gameObject.SetActive(false);
+		Scene.make<EncyclopediaGUI>();
+		Scene.make<NewTrapGUI>().window.gameObject.SetActive(false);
+		Scene.make<BillingGUI>();
+		Prefabs.kingAndFences();
+		return hub;
+	}
+
+	static void tab(UIToggle toggle, MonoBehaviour window, string method, Transform grid)
+	{
+		toggle.group = 10;
+		toggle.onChange.Add(new EventDelegate(window, method));
+		grid.gameObject.AddComponent<UIGrid>();
+	}
+
+	static GameObject listItem<T>(int group, System.Action<T> setup = null) where T : Component
+	{
+		return Scene.prefab<T>(typeof(T).Name, item =>
+		{
+			item.gameObject.AddComponent<UIToggle>().group = group;
+			if (setup != null)
+			{
+				setup(item);
+			}
+		}).gameObject;
 	}
 
 	// A tutorial manager's hint prefab, and the places it points at.
