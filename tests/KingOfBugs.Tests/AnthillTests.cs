@@ -170,7 +170,7 @@ public class AnthillTests : GameTest
 		Assert.Equal(UpgradeTurretButton.State.Bought, first.state);
 		Assert.Equal(UpgradeTurretButton.State.AvailableNoMoney, second.state);
 		Assert.Equal(90, player.getTurretBuyCost(Turret.Type.A01_1, 100));
-		Assert.Equal(100, player.getTurretBuyCost(Turret.Type.B01_1, 100));
+		Assert.Equal(100, player.getTurretBuyCost(Turret.Type.A02_1, 100));
 
 		window.onResetClick();
 		Assert.Equal(crystals, player.crystalsCount);
