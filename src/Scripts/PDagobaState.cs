@@ -21,6 +21,17 @@ public class PDagobaState : IBillingState
 		}
 	}
 
+	public override void makePurchase(string id)
+	{
+		if(!Global.instance.isBillingActive)
+		{
+			billingGui.showInfo();
+			return;
+		}
+		base.makePurchase(id);
+		Unibiller.initiatePurchase(_purchasingItem, string.Empty);
+	}
+
 	override protected void purchaseMade(PurchasableItem item)
 	{
 	}

@@ -1,6 +1,7 @@
 // Stand-in for Unibill (the billing plug-in), a service the machines here lack. Initialise reports ready with
 // the product ids of the game's inventory file (Resources/unibillInventory.json, as Unibill reads it);
-// every purchase answers unpaid: it fails and never completes. Only a test's own call may complete one.
+// every purchase answers unpaid on the next frame, as a store answers later: it fails and never completes.
+// Only a test's own call may complete one.
 using System;
 using System.IO;
 using System.Linq;
@@ -46,6 +47,7 @@ public static class Unibiller
 	public static PurchasableItem[] AllPurchasableItems { get; private set; } = new PurchasableItem[0];
 	public static UnibillError[] Errors { get; private set; } = new UnibillError[0];
 	static int transactions;
+	static readonly System.Collections.Generic.List<string> pending = new System.Collections.Generic.List<string>();
 
 	public static void Initialise()
 	{
@@ -71,14 +73,21 @@ public static class Unibiller
 	public static void initiatePurchase(string id, string developerPayload)
 	{
 		PurchasableItem item = GetPurchasableItemById(id);
-		UnityEngine.Debug.Log("Unibill: purchase of " + id + " declined (no store)");
-		if (item != null && onPurchaseFailed != null)
-			onPurchaseFailed(new Unibill.PurchaseFailedEvent { PurchasedItem = item, Reason = Unibill.PurchaseFailureReason.PAYMENT_DECLINED });
+		if (item == null) return;
+		pending.Add(id);
+		UnityEngine.Frames.later.Add(() =>
+		{
+			if (!pending.Remove(id)) return;
+			UnityEngine.Debug.Log("Unibill: purchase of " + id + " declined (no store)");
+			if (onPurchaseFailed != null)
+				onPurchaseFailed(new Unibill.PurchaseFailedEvent { PurchasedItem = item, Reason = Unibill.PurchaseFailureReason.PAYMENT_DECLINED });
+		});
 	}
 
 	// For tests only: the store's answer that the purchase of this item was paid.
 	public static void CompletePurchaseForTest(string id)
 	{
+		pending.Remove(id);
 		PurchasableItem item = GetPurchasableItemById(id);
 		if (item != null && onPurchaseCompleteEvent != null)
 			onPurchaseCompleteEvent(new Unibill.PurchaseEvent { PurchasedItem = item, Receipt = "test", TransactionId = "test-" + ++transactions });

@@ -21,6 +21,8 @@ namespace UnityEngine
 		static readonly List<Coroutine> endOfFrame = new List<Coroutine>();
 		static float fixedAccumulator;
 		internal static string pendingLevel;
+		// Answers of outside services (a store), delivered at the start of the next frame.
+		internal static readonly List<Action> later = new List<Action>();
 		internal static readonly List<string> additive = new List<string>();
 		internal static bool inFixed;
 
@@ -33,6 +35,7 @@ namespace UnityEngine
 			endFrame();
 			frameCount++;
 			Time.advance(unscaledDelta);
+			foreach (Action answer in later.ToArray()) { later.Remove(answer); answer(); }
 			foreach (MonoBehaviour b in live())
 				if (!b.started && running(b)) { b.started = true; Lifecycle.call(b, "Start", null); }
 			fixedAccumulator += Time.deltaTime;
@@ -77,7 +80,7 @@ namespace UnityEngine
 		{
 			foreach (var pair in toDestroy.ToArray()) pair.Key.destroyNow();
 			toDestroy.Clear(); endOfFrame.Clear();
-			pendingLevel = null; additive.Clear(); fixedAccumulator = 0;
+			pendingLevel = null; additive.Clear(); later.Clear(); fixedAccumulator = 0;
 			foreach (GameObject go in GameObject.scene.ToArray())
 				if (go.transform.parent == null && !go.keepOnLoad) go.destroyNow();
 			Errors.Clear();

@@ -18,6 +18,17 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
+		// The last test's states are left (their OnExit unsubscribes them), then its scene is emptied.
+		while (States.IsInited() && States.Current != null)
+		{
+			try
+			{
+				States.Pop();
+			}
+			catch (Exception)
+			{
+			}
+		}
 		Frames.Reset();
 		GameObject states = GameObject.Find("States");
 		if (states != null)
@@ -26,7 +37,18 @@ public abstract class GameTest : IDisposable
 		}
 		PlayerPrefs.DeleteAll();
 		Global.instance.playerManager.resetPlayer();
+		if (analytics == null)
+		{
+			analytics = new GameObject("analytics");
+			UnityEngine.Object.DontDestroyOnLoad(analytics);
+			analytics.SetActive(false);
+			analytics.AddComponent<GoogleAnalyticsHelper>().GoogleAnalytics = analytics.AddComponent<GoogleAnalyticsV4>();
+			analytics.SetActive(true);
+		}
 	}
+
+	// The boot's analytics helper (the first scene's loading screen holds it), kept for every test.
+	static GameObject analytics;
 
 	// An exception that the engine caught in a callback fails the test that caused it.
 	public void Dispose()

@@ -112,7 +112,17 @@ public static class Scenes
 		Scene.prefab<DagobaTurretsWindow>("DagobaTurretsWindow", null, "dagoba/dagoba_turrets");
 		Scene.prefab<DagobaFlagsWindow>("DagobaFlagsWindow", null, "dagoba/dagoba_flags");
 		Scene.prefab<DagobaKingWindow>("king", w => w.properties = Scene.many<SkillPropertyView>(w, "property", 4), "dagoba/dagoba_king");
-		Scene.make<BillingGUI>();
+		billing();
+		return gui;
+	}
+
+	// The billing screens: waiting, failed (its tween hides it when it ends), info.
+	public static BillingGUI billing()
+	{
+		BillingGUI gui = Scene.make<BillingGUI>();
+		gui.waitingHiderPrefab = Scene.prefab<UIWidget>("hider").gameObject;
+		gui.transactionFailedPrefab = Scene.prefab<TransactionFailedWindow>("failed", w => w.tp.onFinished.Add(new EventDelegate(w, "onAnimationEnded"))).gameObject;
+		gui.infoWindowPrefab = Scene.prefab<TransactionInfoWindow>("info", w => w.tp.onFinished.Add(new EventDelegate(w, "onAnimationEnded"))).gameObject;
 		return gui;
 	}
 
@@ -159,7 +169,7 @@ public static class Scenes
 		shop.bankTab.buttons = Scene.many<BankItem>(shop.bankTab, "item", 8);
 		foreach (BankItem item in shop.bankTab.buttons)
 		{
-			item.button.onClick.Add(new EventDelegate(shop.bankTab, "onBuyClick"));
+			item.button.onClick.Add(new EventDelegate(item, "onClick"));
 		}
 		root.SetActive(true);
 
@@ -178,7 +188,7 @@ public static class Scenes
 		upgrades.gameObject.SetActive(false);
 		Scene.make<EncyclopediaGUI>();
 		Scene.make<NewTrapGUI>().window.gameObject.SetActive(false);
-		Scene.make<BillingGUI>();
+		billing();
 		Prefabs.kingAndFences();
 		return hub;
 	}
