@@ -84,13 +84,14 @@ public static class Unibiller
 		});
 	}
 
-	// For tests only: the store's answer that the purchase of this item was paid.
-	public static void CompletePurchaseForTest(string id)
+	// For tests only: the store's answer, before its unpaid one, that the purchase started of this item was paid.
+	public static bool CompletePurchaseForTest(string id)
 	{
-		pending.Remove(id);
+		if (!pending.Remove(id)) return false;
 		PurchasableItem item = GetPurchasableItemById(id);
-		if (item != null && onPurchaseCompleteEvent != null)
+		if (onPurchaseCompleteEvent != null)
 			onPurchaseCompleteEvent(new Unibill.PurchaseEvent { PurchasedItem = item, Receipt = "test", TransactionId = "test-" + ++transactions });
+		return true;
 	}
 
 	public static void restoreTransactions() { UnityEngine.Debug.Log("Unibill: nothing to restore"); }

@@ -36,14 +36,12 @@ public class BankTests : GameTest
 		Assert.False(waiting());
 		Assert.Equal(crystals, player.crystalsCount);
 
+		Assert.False(Unibiller.CompletePurchaseForTest(Global.BANK_CRYSTALS1));
+		Assert.Equal(crystals, player.crystalsCount);
+
 		failed.onYesClick();
 		Assert.True(waiting());
-		Frames.Run(1);
-		Assert.True(failed.gameObject.activeSelf);
-		Assert.Equal(crystals, player.crystalsCount);
-		failed.onYesClick();
-
-		Unibiller.CompletePurchaseForTest(Global.BANK_CRYSTALS1);
+		Assert.True(Unibiller.CompletePurchaseForTest(Global.BANK_CRYSTALS1));
 		Assert.Equal(crystals + Global.BANK_CRYSTALS1_AMOUNT, player.crystalsCount);
 		Assert.False(waiting());
 		PlayerPrefs.Reload();
@@ -87,7 +85,7 @@ public class BankTests : GameTest
 		Assert.True(waiting());
 		Assert.Equal(0, player.antMercenariesCount);
 
-		Unibiller.CompletePurchaseForTest(Global.BANK_ANT1);
+		Assert.True(Unibiller.CompletePurchaseForTest(Global.BANK_ANT1));
 		Assert.Equal(Global.BANK_ANT1_AMOUNT, player.antMercenariesCount);
 		Assert.False(waiting());
 	}
