@@ -115,10 +115,20 @@ namespace HutongGames.PlayMaker
 			if (ActiveState == null && StartState != null) { pending = GetState(StartState); switchStates(); }
 		}
 
+		// PlayMaker stops a graph that switches endlessly within one call.
+		const int MaxLoops = 1000;
+
 		void switchStates()
 		{
+			int loops = 0;
 			while (pending != null)
 			{
+				if (++loops > MaxLoops)
+				{
+					Debug.LogError("Fsm " + Name + ": loop count exceeded at " + pending.Name);
+					pending = null;
+					return;
+				}
 				busy++;
 				if (ActiveState != null) foreach (FsmStateAction a in ActiveState.Actions) a.OnExit();
 				ActiveState = pending;

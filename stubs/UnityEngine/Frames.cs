@@ -282,6 +282,27 @@ namespace UnityEngine
 			return go;
 		}
 
+		// Unity's serializer leaves no serialized field of a script empty: a list or array is empty, a string is "",
+		// a serializable class is a new instance.
+		internal static void defaults(object target, int depth = 0)
+		{
+			if (depth > 7) return;
+			foreach (FieldInfo f in fields(target.GetType()))
+			{
+				if (f.GetValue(target) != null) continue;
+				Type t = f.FieldType;
+				if (t == typeof(string)) f.SetValue(target, "");
+				else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
+				else if (!typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && serializable(t) && t.GetConstructor(Type.EmptyTypes) != null)
+				{
+					object v = Activator.CreateInstance(t);
+					f.SetValue(target, v);
+					defaults(v, depth + 1);
+				}
+			}
+		}
+
 		internal static bool serialized(FieldInfo f)
 		{
 			if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;

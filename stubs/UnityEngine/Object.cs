@@ -124,6 +124,7 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
+			Cloner.defaults(c);
 			components.Add(c);
 			if (activeInHierarchy) Lifecycle.wake(c);
 			return c;

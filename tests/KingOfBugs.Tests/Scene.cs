@@ -21,6 +21,15 @@ public static class Scene
 		return make<T>(parent, name, true);
 	}
 
+	// Built, then set up as the editor left it, then activated.
+	public static T make<T>(GameObject parent, string name, Action<T> setup) where T : Component
+	{
+		T component = make<T>(parent, name, false);
+		setup(component);
+		component.gameObject.SetActive(true);
+		return component;
+	}
+
 	static T make<T>(GameObject parent, string name, bool activate) where T : Component
 	{
 		var go = new GameObject(name);

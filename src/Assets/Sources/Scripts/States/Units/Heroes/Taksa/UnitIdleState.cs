@@ -3,7 +3,8 @@ using UnityEngine;
 
 namespace HutongGames.PlayMaker.Actions
 {
-	// Base of the idle actions: looks for enemies on entry, and asks the unit's AI for the next point of its way.
+	// Base of the idle actions: on entry it meets the enemies already in melee or sight, else it goes on to
+	// the next point of the unit's way (asked from its AI).
 	public class UnitIdleState : UnitState
 	{
 		public FsmGameObject target;
@@ -14,13 +15,13 @@ namespace HutongGames.PlayMaker.Actions
 			if (enemy != null)
 			{
 				this.onEnemyInMelee(enemy);
-				return;
 			}
-			enemy = this.unit.getRealEnemyInSight(null, false);
+			enemy = this.Fsm.IsSwitchingState ? null : this.unit.getRealEnemyInSight(null, false);
 			if (enemy != null)
 			{
 				this.onEnemyInSight(enemy);
 			}
+			this.checkNextMovePoint();
 		}
 
 		// Sends the unit on to its AI's next checkpoint; false when it has none.

@@ -1,0 +1,227 @@
+using System.Collections.Generic;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using UnityEngine;
+
+// The battle: its scene (BattleUI and the popups' GUIs), a small level laid out in code (settings with one
+// path of three checkpoints, one wave of two bugs, a king place, a fence place, turret places) and the unit
+// prefabs with the FSM graphs that their prefabs would hold.
+public static class Battle
+{
+	public static BattleUI ui;
+	public static LevelMap level;
+	public static BattleLoadingGUI loading;
+
+	// The bug's graph: idle (patrol) <-> MoveToPoint, UseSkill with its active skills, death.
+	public static Fsm bugGraph()
+	{
+		var fsm = new Fsm { StartState = "Idle" };
+		FsmVector2 point = fsm.Variables.GetFsmVector2("targetPoint");
+		FsmGameObject target = fsm.Variables.GetFsmGameObject("target");
+		FsmObject skill = fsm.Variables.FindFsmObject("activeSkill");
+		fsm.AddState(new FsmState("Idle", new ActionPatrolToPoint { targetPoint = point, target = target }));
+		fsm.AddState(new FsmState("MoveToPoint", new HeroMoveToPoint { targetPoint = point, target = target }));
+		fsm.AddState(new FsmState("UseSkill", new ActionUseSkill { target = target, skill = skill }));
+		fsm.AddState(new FsmState("MoveToTarget", new HeroMoveToTarget { target = target }));
+		fsm.AddState(new FsmState("Death", new HeroDeath()).On("Resurrect", "Idle"));
+		foreach (string e in new[] { "Idle", "MoveToPoint", "UseSkill", "MoveToTarget", "Death" })
+		{
+			fsm.GlobalTransitions.Add(new FsmTransition { EventName = e, ToState = e });
+		}
+		fsm.GlobalTransitions.Add(new FsmTransition { EventName = "FINISHED", ToState = "Idle" });
+		return fsm;
+	}
+
+	// The king's graph: idle, UseSkill, MoveToTarget, Hitted, UseMagic and his death.
+	public static Fsm kingGraph()
+	{
+		var fsm = new Fsm { StartState = "Idle" };
+		FsmGameObject target = fsm.Variables.GetFsmGameObject("target");
+		FsmObject skill = fsm.Variables.FindFsmObject("activeSkill");
+		fsm.AddState(new FsmState("Idle", new KingIdleState { target = target }));
+		fsm.AddState(new FsmState("UseSkill", new ActionUseSkill { target = target, skill = skill }));
+		fsm.AddState(new FsmState("MoveToTarget", new HeroMoveToTarget { target = target }));
+		fsm.AddState(new FsmState("Hitted", new KingHittedState()));
+		fsm.AddState(new FsmState("UseMagic", new KingUseMagicState()));
+		fsm.AddState(new FsmState("Death", new KingDeathState()).On("Resurrect", "Idle"));
+		foreach (string e in new[] { "Idle", "UseSkill", "MoveToTarget", "Hitted", "UseMagic", "Death" })
+		{
+			fsm.GlobalTransitions.Add(new FsmTransition { EventName = e, ToState = e });
+		}
+		fsm.GlobalTransitions.Add(new FsmTransition { EventName = "FINISHED", ToState = "Idle" });
+		return fsm;
+	}
+
+	// A fence: it stands (idle) and hits what comes in melee.
+	public static Fsm fenceGraph()
+	{
+		var fsm = new Fsm { StartState = "Idle" };
+		FsmGameObject target = fsm.Variables.GetFsmGameObject("target");
+		FsmObject skill = fsm.Variables.FindFsmObject("activeSkill");
+		fsm.AddState(new FsmState("Idle", new KingIdleState { target = target }));
+		fsm.AddState(new FsmState("UseSkill", new ActionUseSkill { target = target, skill = skill }));
+		fsm.AddState(new FsmState("Death", new HeroDeath()).On("Resurrect", "Idle"));
+		foreach (string e in new[] { "Idle", "UseSkill", "Death" })
+		{
+			fsm.GlobalTransitions.Add(new FsmTransition { EventName = e, ToState = e });
+		}
+		fsm.GlobalTransitions.Add(new FsmTransition { EventName = "FINISHED", ToState = "Idle" });
+		return fsm;
+	}
+
+	// The battle scene's GUI: BattleUI wired as its scene holds it, and the battle popups' GUIs.
+	public static BattleUI makeUI()
+	{
+		ui = Scene.make<BattleUI>(null, "BattleUI", b =>
+		{
+			b.antButtons = Scene.many<AntButton>(b, "ant", 5);
+			b.antDrags = Scene.many<DragDropAnt>(b, "antDrag", 4);
+			foreach (DragDropAnt d in b.antDrags)
+			{
+				d.gameObject.AddComponent<UISprite>();
+			}
+			b.kingLives.foregroundWidget = Scene.make<UISprite>(b.kingLives.gameObject, "fg");
+			b.goldCountLabel.gameObject.AddComponent<CounterAnimator>();
+			b.waveProgress.gameObject.AddComponent<UIProgressBar>();
+			b.waveProgress.notchPrefab = Scene.prefab<UISprite>("notch").gameObject;
+			foreach (MonoBehaviour button in new MonoBehaviour[] { b.spawnWaveButton, b.startBattleButton })
+			{
+				button.gameObject.AddComponent<BoxCollider>();
+				button.gameObject.AddComponent<TweenAlpha>().enabled = false;
+				button.gameObject.AddComponent<TweenScale>().enabled = false;
+			}
+			b.turretConstructionAnim = Scene.prefab<TurretConstruction>("construction").gameObject;
+			b.battleSFXManager.hudTextGO = Scene.prefab<HUDText>("hudText").gameObject;
+			b.battleSFXManager.gearsTrailFX = Scene.prefab<UIWidget>("gearsTrail").gameObject;
+			b.battleSFXManager.gearsExplosionPrefab = Scene.prefab<UIWidget>("gearsExplosion").gameObject;
+		});
+		Scene.make<PuaseGUI>();
+		Scene.make<BattleBuyGUI>();
+		Scene.make<BeforeFailGUI>();
+		Scene.make<DialogGUI>();
+		Scenes.dialogs();
+		Scenes.billing();
+		return ui;
+	}
+
+	// The level: its settings (one path of three checkpoints, one wave of the given bugs on it), its map (king
+	// and fence places, turret places), the king, fence and bug prefabs.
+	public static LevelMap makeLevel(params string[] bugs)
+	{
+		Prefabs.kingAndFences();
+		foreach (King king in kings())
+		{
+			withGraph(king, kingGraph());
+			king.gameObject.AddComponent<MeleeAttackSkill>();
+		}
+		foreach (KingFenceData fence in Global.instance.kingFenceDB)
+			foreach (KingFenceLevelData l in fence.levels)
+			{
+				Unit gate = l.prefab.GetComponent<Unit>();
+				withGraph(gate, fenceGraph());
+				gate.gameObject.AddComponent<MeleeAttackSkill>();
+			}
+
+		var settingsGO = new GameObject("LevelSettings") { tag = "LevelSettings" };
+		settingsGO.SetActive(false);
+		LevelSettings settings = settingsGO.AddComponent<LevelSettings>();
+		var pathGO = new GameObject("path1");
+		pathGO.transform.parent = settingsGO.transform;
+		var trackGO = new GameObject("track");
+		trackGO.transform.parent = pathGO.transform;
+		trackGO.AddComponent<EdgeCollider2D>().points = new[] { new Vector2(2, 0), new Vector2(1, 0), new Vector2(0, 0.5f) };
+		WavePath path = pathGO.AddComponent<WavePath>();
+		path.baseTrack = trackGO.AddComponent<Track>();
+		path.count = 2;
+		settings.paths.Add(path);
+		settings.startGears = 200;
+		settings.allowedAnts = 2;
+		var wave = new GameObject("wave1");
+		wave.transform.parent = settingsGO.transform;
+		wave.AddComponent<Wave>();
+		var subWave = new GameObject("subwave");
+		subWave.transform.parent = wave.transform;
+		subWave.AddComponent<SubWave>().path = path;
+		for (int i = 0; i < bugs.Length; ++i)
+		{
+			EnemySpawn spawn = new GameObject("spawn" + i).AddComponent<EnemySpawn>();
+			spawn.transform.parent = subWave.transform;
+			spawn.delaySeconds = i;
+			spawn.enemyPrefab = Resources.Load<GameObject>("bugs/" + bugs[i]) ?? bug(bugs[i]).gameObject;
+		}
+		settingsGO.SetActive(true);
+
+		level = Scene.make<LevelMap>(null, "LevelMap", map =>
+		{
+			map.tag = "LevelMap";
+			map.kingPlace.transform.position = new Vector3(-0.5f, 0.5f, 0);
+			map.fencePlaces.Add(Scene.make<FencePlace>(map.gameObject, "fencePlace"));
+			map.fencePlaces[0].transform.position = new Vector3(0.3f, 0.3f, 0);
+			map.turretPlacesFolder.SetActive(true);
+		});
+		return level;
+	}
+
+	static IEnumerable<King> kings()
+	{
+		foreach (KingSwordData sword in Global.instance.kingSwordsDB)
+			foreach (KingArmorData armor in Global.instance.kingArmorDB)
+			{
+				string suffix = "king_" + sword.animationSuffix + armor.animationSuffix;
+				yield return Resources.Load<GameObject>("king/" + suffix + "/" + suffix).GetComponent<King>();
+			}
+	}
+
+	// Enters the battle of the level as the game does: the battle loading screen, the battle scene and the level
+	// loaded behind it, BattleState entered, then the loading screen's Next button.
+	public static void enter(int levelId, int difficulty = 0, params string[] bugs)
+	{
+		BattleState state = States.State<BattleState>();
+		state.levelToLoad = levelId;
+		state.difficultyLevel = difficulty;
+		Frames.SceneContents["battle_loading"] = () => loading = Scene.make<BattleLoadingGUI>(null, "BattleLoadingGUI", g =>
+		{
+			foreach (UI2DSprite image in new[] { g.imageCenter, g.imageLeft, g.imageRight })
+			{
+				image.sprite2D = new Sprite();
+				image.gameObject.AddComponent<SpriteResizable>();
+			}
+			g.button.gameObject.SetActive(false);
+		});
+		Frames.SceneContents["battle"] = () =>
+		{
+			makeUI();
+			makeLevel(bugs.Length == 0 ? new[] { "pers_s_a1", "pers_s_a1" } : bugs);
+		};
+		States.Change<BattleState>();
+		for (int i = 0; i < 60 && States.Current != state; ++i)
+		{
+			Frames.Run(1);
+		}
+	}
+
+	// The loading screen's Next button, once the battle's extra loading is done.
+	public static void next()
+	{
+		for (int i = 0; i < 60 && !loading.button.gameObject.activeSelf; ++i)
+		{
+			Frames.Run(1);
+		}
+		loading.onNextClick();
+	}
+
+	public static T withGraph<T>(T unit, Fsm graph) where T : Unit
+	{
+		unit.GetComponent<PlayMakerFSM>().Fsm = graph;
+		return unit;
+	}
+
+	public static Unit bug(string name, int hp = 30, float speed = 200f)
+	{
+		Unit bug = withGraph(Prefabs.unit<Unit>(name, hp, 5, speed), bugGraph());
+		bug.gameObject.AddComponent<MeleeAttackSkill>();
+		bug.GetComponent<UnitCharacteristics>().loot = 7;
+		Prefabs.register(bug, "bugs/" + name);
+		return bug;
+	}
+}
