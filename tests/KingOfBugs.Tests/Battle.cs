@@ -91,9 +91,24 @@ public static class Battle
 				button.gameObject.AddComponent<TweenScale>().enabled = false;
 			}
 			b.turretConstructionAnim = Scene.prefab<TurretConstruction>("construction").gameObject;
-			b.battleSFXManager.hudTextGO = Scene.prefab<HUDText>("hudText").gameObject;
-			b.battleSFXManager.gearsTrailFX = Scene.prefab<UIWidget>("gearsTrail").gameObject;
-			b.battleSFXManager.gearsExplosionPrefab = Scene.prefab<UIWidget>("gearsExplosion").gameObject;
+			BattleSFXManager fx = b.battleSFXManager;
+			GameObject text = Scene.prefab<HUDText>("hudText").gameObject;
+			fx.hudTextGO = fx.single01TextPrefab = fx.single02TextPrefab = fx.single03TextPrefab = fx.splash01TextPrefab = fx.splash02TextPrefab = fx.splash03TextPrefab = text;
+			fx.gearsTrailFX = Scene.prefab<ParticleEmitter>("gearsTrail").gameObject;
+			fx.gearsExplosionPrefab = Scene.prefab<UIWidget>("gearsExplosion").gameObject;
+			fx.gearsCounter.gameObject.AddComponent<TweenScale>();
+			foreach (TimeIgnorParticleSystem particles in fx.GetComponentsInChildren<TimeIgnorParticleSystem>(true))
+			{
+				particles.gameObject.AddComponent<ParticleSystem>();
+			}
+			foreach (RadialMenu menu in new RadialMenu[] { b.radialMenuBuild, b.radialMenuUpgrade, b.radialMenuDoubleUpgrade })
+			{
+				menu.carrier.AddComponent<TweenScale>();
+				menu.gameObject.AddComponent<TweenAlpha>();
+				menu.gameObject.SetActive(false);
+			}
+			b.newBagInfo.iconPrefab = Scene.prefab<NewBugIcon>("newBug").gameObject;
+			b.newBagInfo.iconsGrid.gameObject.AddComponent<UIGrid>();
 		});
 		Scene.make<PuaseGUI>();
 		Scene.make<BattleBuyGUI>();
@@ -106,7 +121,7 @@ public static class Battle
 
 	// The level: its settings (one path of three checkpoints, one wave of the given bugs on it), its map (king
 	// and fence places, turret places), the king, fence and bug prefabs.
-	public static LevelMap makeLevel(params string[] bugs)
+	public static LevelMap makeLevel(string[][] waves)
 	{
 		Prefabs.kingAndFences();
 		foreach (King king in kings())
@@ -136,18 +151,21 @@ public static class Battle
 		settings.paths.Add(path);
 		settings.startGears = 200;
 		settings.allowedAnts = 2;
-		var wave = new GameObject("wave1");
-		wave.transform.parent = settingsGO.transform;
-		wave.AddComponent<Wave>();
-		var subWave = new GameObject("subwave");
-		subWave.transform.parent = wave.transform;
-		subWave.AddComponent<SubWave>().path = path;
-		for (int i = 0; i < bugs.Length; ++i)
+		foreach (string[] bugs in waves)
 		{
-			EnemySpawn spawn = new GameObject("spawn" + i).AddComponent<EnemySpawn>();
-			spawn.transform.parent = subWave.transform;
-			spawn.delaySeconds = i;
-			spawn.enemyPrefab = Resources.Load<GameObject>("bugs/" + bugs[i]) ?? bug(bugs[i]).gameObject;
+			var wave = new GameObject("wave");
+			wave.transform.parent = settingsGO.transform;
+			wave.AddComponent<Wave>();
+			var subWave = new GameObject("subwave");
+			subWave.transform.parent = wave.transform;
+			subWave.AddComponent<SubWave>().path = path;
+			for (int i = 0; i < bugs.Length; ++i)
+			{
+				EnemySpawn spawn = new GameObject("spawn" + i).AddComponent<EnemySpawn>();
+				spawn.transform.parent = subWave.transform;
+				spawn.delaySeconds = i;
+				spawn.enemyPrefab = Resources.Load<GameObject>("bugs/" + bugs[i]) ?? bug(bugs[i]).gameObject;
+			}
 		}
 		settingsGO.SetActive(true);
 
@@ -174,7 +192,7 @@ public static class Battle
 
 	// Enters the battle of the level as the game does: the battle loading screen, the battle scene and the level
 	// loaded behind it, BattleState entered, then the loading screen's Next button.
-	public static void enter(int levelId, int difficulty = 0, params string[] bugs)
+	public static void enter(int levelId, int difficulty = 0, string[][] waves = null)
 	{
 		BattleState state = States.State<BattleState>();
 		state.levelToLoad = levelId;
@@ -191,7 +209,7 @@ public static class Battle
 		Frames.SceneContents["battle"] = () =>
 		{
 			makeUI();
-			makeLevel(bugs.Length == 0 ? new[] { "pers_s_a1", "pers_s_a1" } : bugs);
+			makeLevel(waves ?? new[] { new[] { "pers_s_b1" }, new[] { "pers_s_b1" } });
 		};
 		States.Change<BattleState>();
 		for (int i = 0; i < 60 && States.Current != state; ++i)

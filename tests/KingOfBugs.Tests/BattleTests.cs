@@ -24,4 +24,72 @@ public class BattleTests : GameTest
 		Battle.next();
 		Assert.True(Battle.ui.startBattleButton.gameObject.activeSelf);
 	}
+
+	static Unit[] bugs()
+	{
+		return Object.FindObjectsOfType<Unit>().Where(u => u.faction == "Monster").ToArray();
+	}
+
+	[Fact]
+	public void WavesOfBugsWalkTheirPathAndGiveLoot()
+	{
+		Battle.enter(2);
+		Battle.next();
+		Battle.ui.startBattleButton.onClick();
+		Frames.Run(2);
+		Unit bug = bugs().Single();
+		Track track = bug.transform.parent.GetComponent<Track>();
+		Assert.Single(battle.orientationSystem.getUnitsByFaction("Monster"));
+		Assert.False(Global.instance.playerManager.isNewMonster("pers_s_b1"));
+		Vector2 start = track.getPoint(0);
+		Frames.RunSeconds(1f);
+		Assert.True(((Vector2)bug.transform.position - start).magnitude > 0.2f);
+		Assert.Equal("MoveToPoint", bug.GetComponent<PlayMakerFSM>().Fsm.ActiveStateName);
+
+		Assert.True(Battle.ui.spawnWaveButton.gameObject.activeSelf);
+		Frames.RunSeconds(Global.instance.pauseBetweenWaves / 2);
+		int gears = battle.gears;
+		Battle.ui.spawnWaveButton.SendMessage("OnClick");
+		Assert.InRange(battle.gears - gears, 1, Global.instance.maxGearsForPrespawn / 2 + 1);
+
+		Frames.Run(2);
+		gears = battle.gears;
+		Unit second = bugs().Single(b => b != bug);
+		second.makeDamage(1000, Unit.DamageType.Type1, false, Unit.AttackerType.Turret, "turret");
+		Assert.True(second.isDead());
+		Assert.Equal(gears + second.charasteristics.loot, battle.gears);
+		second.onAnimationEvent();
+		Frames.Run(1);
+		Assert.True(second == null);
+
+		Frames.RunSeconds(15f);
+		Assert.True(bug == null);
+	}
+
+	[Fact]
+	public void WinningRecordsTheLevelAndShowsTheWinWindow()
+	{
+		Battle.enter(4, 0, new[] { new[] { "pers_s_b1" } });
+		Battle.next();
+		Battle.ui.startBattleButton.onClick();
+		Frames.Run(2);
+		Unit bug = bugs().Single();
+		Object.FindObjectOfType<King>().makeDamage(30, Unit.DamageType.Type1, false, Unit.AttackerType.Monster, bug.name);
+		bug.makeDamage(1000, Unit.DamageType.Type1, false, Unit.AttackerType.Turret, "turret");
+		bug.onAnimationEvent();
+		Frames.RunSeconds(1.5f);
+
+		PBattleWinState win = States.State<PBattleWinState>();
+		Assert.Same(win, States.Current);
+		Assert.Equal(2, win.stars);
+		LevelSave save = Global.instance.playerManager.findLevelSave(4);
+		Assert.Equal(2, save.findOrCreateMode(0).stars);
+		Assert.False(Global.instance.playerManager.findLevelSave(5).isHidden);
+		Assert.Equal(win.rewardGold, Global.instance.playerManager.getLevelReward(4, 2, 0) * 2);
+		Assert.Same(States.State<PNewTrapState>(), States.State<MapState>().popupOnEnter);
+		Assert.Equal("tr_pauk", States.State<PNewTrapState>().trapData.type);
+
+		Battle.ui.winWindow.onExitClick();
+		Assert.Same(States.State<MapState>(), States.State<SimpleLoadingState>().stateToLoad);
+	}
 }

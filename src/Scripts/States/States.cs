@@ -70,9 +70,7 @@ public static class States
         LoadSceneState from = Current as LoadSceneState;
         while (_stack.Count > 0)
         {
-            BaseState top = Current;
-            _stack.RemoveAt(_stack.Count - 1);
-            top.OnExit();
+            exit();
         }
 
         bool otherScene = !string.IsNullOrEmpty(state.stateScene) && state.stateScene != Application.loadedLevelName;
@@ -119,11 +117,24 @@ public static class States
         if (IsLogEnabled())
             Debug.Log("[States] Pop " + top.GetType().Name);
 
-        _stack.RemoveAt(_stack.Count - 1);
-        top.OnExit();
+        exit();
         if (Current != null)
         {
             Current.OnResume();
+        }
+    }
+
+    // The top state leaves while it is still the current one.
+    private static void exit()
+    {
+        BaseState top = Current;
+        try
+        {
+            top.OnExit();
+        }
+        finally
+        {
+            _stack.Remove(top);
         }
     }
 
