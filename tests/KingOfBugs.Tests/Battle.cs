@@ -90,6 +90,7 @@ public static class Battle
 				button.gameObject.AddComponent<TweenAlpha>().enabled = false;
 				button.gameObject.AddComponent<TweenScale>().enabled = false;
 			}
+			b.startBattleButton.gameObject.SetActive(false);
 			b.turretConstructionAnim = Scene.prefab<TurretConstruction>("construction").gameObject;
 			BattleSFXManager fx = b.battleSFXManager;
 			GameObject text = Scene.prefab<HUDText>("hudText").gameObject;

@@ -92,4 +92,96 @@ public class BattleTests : GameTest
 		Battle.ui.winWindow.onExitClick();
 		Assert.Same(States.State<MapState>(), States.State<SimpleLoadingState>().stateToLoad);
 	}
+
+	static King startBattle()
+	{
+		Battle.enter(2);
+		Battle.next();
+		Battle.ui.startBattleButton.onClick();
+		Frames.Run(2);
+		return Object.FindObjectOfType<King>();
+	}
+
+	[Fact]
+	public void TheKingsDeathOffersAPotionThenLoses()
+	{
+		King king = startBattle();
+		Global.instance.losesCount = 1 + Global.instance.losesTier;
+		king.makeDamage(100000, Unit.DamageType.Type1, false, Unit.AttackerType.Monster, "bug");
+		Assert.Equal("Death", king.GetComponent<PlayMakerFSM>().Fsm.ActiveStateName);
+		Assert.True(king.isDead());
+		Assert.Same(States.State<PBeforeFailState>(), States.Current);
+
+		Time.timeScale = 0;
+		Frames.RunSeconds(Global.instance.pauseBeforeLose + 0.2f);
+		Assert.Same(States.State<PBattleLoseState>(), States.Current);
+		Assert.True(Battle.ui.loseWindow.gameObject.activeSelf);
+
+		Battle.ui.loseWindow.onExitClick();
+		Assert.True(States.State<MapState>().showTipAfterLose);
+		Assert.Same(States.State<MapState>(), States.State<SimpleLoadingState>().stateToLoad);
+	}
+
+	[Fact]
+	public void RestartFromTheLoseWindowReentersTheBattle()
+	{
+		King king = startBattle();
+		king.makeDamage(100000, Unit.DamageType.Type1, false, Unit.AttackerType.Monster, "bug");
+		States.State<PBeforeFailState>().onCloseClick();
+		Assert.Same(States.State<PBattleLoseState>(), States.Current);
+
+		Battle.ui.loseWindow.onRestartClick();
+		Assert.Same(States.State<BattleState>(), States.State<BattleLoadingState>().stateToLoad);
+		Assert.Same(States.State<BattleLoadingState>(), States.Current);
+	}
+
+	[Fact]
+	public void PauseStopsTimeAndSpeedUpDoublesIt()
+	{
+		startBattle();
+		UIToggle speed = Battle.ui.speedupButton;
+		speed.onChange.Add(new EventDelegate(Battle.ui, "onSpeedUpClick"));
+		speed.value = true;
+		Assert.Equal(2f, Time.timeScale);
+		speed.value = false;
+		Assert.Equal(Global.instance.defaultGameSpeed, Time.timeScale);
+
+		battle.onPauseClick();
+		Assert.Same(States.State<PPauseState>(), States.Current);
+		Assert.Equal(0f, Time.timeScale);
+		Vector3 bug = bugs().Single().transform.position;
+		Frames.Run(10);
+		Assert.Equal(bug, bugs().Single().transform.position);
+
+		States.State<PPauseState>().onResumeBattle();
+		Assert.Same(battle, States.Current);
+		Assert.Equal(Global.instance.defaultGameSpeed, Time.timeScale);
+
+		battle.onPauseClick();
+		States.State<PPauseState>().onExitBattle();
+		Assert.Same(States.State<MapState>(), States.State<SimpleLoadingState>().stateToLoad);
+	}
+
+	[Fact]
+	public void BattleLoadingScreenFillsUpThenWaitsForNext()
+	{
+		Battle.enter(1);
+		UIPanel scroll = Battle.loading.anim.scrollPanel;
+		float full = scroll.GetViewSize().x;
+		Assert.Same(battle, States.Current);
+		Assert.False(Battle.loading.button.gameObject.activeSelf);
+		Assert.InRange(scroll.clipOffset.x, -full * 0.25f - 1, -full * 0.25f * (1 - 10 * States.State<BattleLoadingState>().maxStep) + 1);
+
+		Frames.Run(15);
+		Assert.Equal(0f, scroll.clipOffset.x);
+		Assert.True(Battle.loading.button.gameObject.activeSelf);
+		Assert.False(Battle.ui.startBattleButton.gameObject.activeSelf);
+
+		Battle.loading.onNextClick();
+		Assert.True(Battle.loading == null);
+		Assert.Same(States.State<PDialogState>(), States.Current);
+		States.State<PDialogState>().onSkipClick();
+		Assert.Same(battle, States.Current);
+		Assert.True(Battle.ui.startBattleButton.gameObject.activeSelf);
+	}
 }
