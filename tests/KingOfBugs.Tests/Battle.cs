@@ -114,7 +114,6 @@ public static class Battle
 		Scene.make<PuaseGUI>();
 		Scene.make<BattleBuyGUI>();
 		Scene.make<BeforeFailGUI>();
-		Scene.make<DialogGUI>();
 		Scenes.dialogs();
 		Scenes.billing();
 		return ui;
