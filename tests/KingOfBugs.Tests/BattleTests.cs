@@ -178,6 +178,7 @@ public class BattleTests : GameTest
 		Assert.False(Battle.ui.startBattleButton.gameObject.activeSelf);
 
 		Battle.loading.onNextClick();
+		Frames.Run(1);
 		Assert.True(Battle.loading == null);
 		Assert.Same(States.State<PDialogState>(), States.Current);
 		States.State<PDialogState>().onSkipClick();
