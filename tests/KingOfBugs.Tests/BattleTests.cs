@@ -165,6 +165,7 @@ public class BattleTests : GameTest
 	[Fact]
 	public void BattleLoadingScreenFillsUpThenWaitsForNext()
 	{
+		Global.instance.playerManager.tutorial.tutorIsActive = false;
 		Battle.enter(1);
 		UIPanel scroll = Battle.loading.anim.scrollPanel;
 		float full = scroll.GetViewSize().x;
