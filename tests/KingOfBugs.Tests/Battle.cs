@@ -121,7 +121,7 @@ public static class Battle
 
 	// The level: its settings (one path of three checkpoints, one wave of the given bugs on it), its map (king
 	// and fence places, turret places), the king, fence and bug prefabs.
-	public static LevelMap makeLevel(string[][] waves)
+	public static LevelMap makeLevel(string[][] waves, System.Action<GameObject> more = null)
 	{
 		Prefabs.kingAndFences();
 		foreach (King king in kings())
@@ -167,6 +167,10 @@ public static class Battle
 				spawn.enemyPrefab = Resources.Load<GameObject>("bugs/" + bugs[i]) ?? bug(bugs[i]).gameObject;
 			}
 		}
+		if (more != null)
+		{
+			more(settingsGO);
+		}
 		settingsGO.SetActive(true);
 
 		level = Scene.make<LevelMap>(null, "LevelMap", map =>
@@ -192,7 +196,7 @@ public static class Battle
 
 	// Enters the battle of the level as the game does: the battle loading screen, the battle scene and the level
 	// loaded behind it, BattleState entered, then the loading screen's Next button.
-	public static void enter(int levelId, int difficulty = 0, string[][] waves = null)
+	public static void enter(int levelId, int difficulty = 0, string[][] waves = null, System.Action<GameObject> more = null)
 	{
 		BattleState state = States.State<BattleState>();
 		state.levelToLoad = levelId;
@@ -209,7 +213,7 @@ public static class Battle
 		Frames.SceneContents["battle"] = () =>
 		{
 			makeUI();
-			makeLevel(waves ?? new[] { new[] { "pers_s_b1" }, new[] { "pers_s_b1" } });
+			makeLevel(waves ?? new[] { new[] { "pers_s_b1" }, new[] { "pers_s_b1" } }, more);
 		};
 		States.Change<BattleState>();
 		for (int i = 0; i < 60 && States.Current != state; ++i)

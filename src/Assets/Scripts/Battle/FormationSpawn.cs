@@ -474,7 +474,7 @@ public class FormationSpawn : EnemySpawn
                 forVariant.chars = currentUnit;
                 currentVariantCopy.Add(forVariant);
             }
-            findVariationsRecursive(powerToSpend - (currentUnit.power * unitsCount), index + 1, totalUnits, variants, currentVariantCopy);
+            findVariationsRecursive(powerToSpend - (currentUnit.power * unitsCount), index + 1, totalUnits + unitsCount, variants, currentVariantCopy);
             unitsCount++;
         }
     }

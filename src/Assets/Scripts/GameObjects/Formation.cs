@@ -31,7 +31,7 @@ public class Formation : MonoBehaviour
             if (commander!=null)
             {
                 slave.charasteristics.stats.speed = commander.charasteristics.stats.speed;
-                slave.charasteristics.baseStats.__movingSpeed = commander.charasteristics.stats.speed;
+                slave.charasteristics.stats.__movingSpeed = commander.charasteristics.stats.speed;
             }
         }
     }
