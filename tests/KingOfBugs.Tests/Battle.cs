@@ -112,7 +112,23 @@ public static class Battle
 			b.newBagInfo.iconsGrid.gameObject.AddComponent<UIGrid>();
 		});
 		Scene.make<PuaseGUI>();
-		Scene.make<BattleBuyGUI>();
+		Scene.make<BattleBuyGUI>(null, "BattleBuyGUI", g =>
+		{
+			BuyConsumablesWindow w = g.buyWindow;
+			string[] handlers = { "onAntToggle", "onHealthToggle", "onGearsToggle" };
+			w.toggles = new UIToggle[3];
+			w.pages = new GameObject[3];
+			for (int i = 0; i < 3; ++i)
+			{
+				w.toggles[i] = Scene.make<UIToggle>(w.gameObject, "tab" + i);
+				w.toggles[i].gameObject.AddComponent<BoxCollider>();
+				w.toggles[i].group = 20;
+				w.toggles[i].onChange.Add(new EventDelegate(w, handlers[i]));
+				w.pages[i] = new GameObject("page" + i);
+				w.pages[i].transform.parent = w.transform;
+			}
+			w.gameObject.SetActive(false);
+		});
 		Scene.make<BeforeFailGUI>();
 		Scenes.dialogs();
 		Scenes.billing();
