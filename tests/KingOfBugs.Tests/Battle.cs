@@ -104,9 +104,34 @@ public static class Battle
 			}
 			foreach (RadialMenu menu in new RadialMenu[] { b.radialMenuBuild, b.radialMenuUpgrade, b.radialMenuDoubleUpgrade })
 			{
-				menu.carrier.AddComponent<TweenScale>();
-				menu.gameObject.AddComponent<TweenAlpha>();
+				TweenScale carrier = menu.carrier.AddComponent<TweenScale>();
+				carrier.duration = 0.2f;
+				carrier.enabled = false;
+				menu.gameObject.AddComponent<TweenAlpha>().enabled = false;
+				menu.gameObject.AddComponent<UIPlayTween>();
+				menu.infoWindow.pictogramms = Scene.many<UISprite>(menu.infoWindow, "pic", 3);
+				foreach (RadialMenuButton button in menu.GetComponentsInChildren<RadialMenuButton>(true))
+				{
+					button.gameObject.AddComponent<BoxCollider>();
+				}
 				menu.gameObject.SetActive(false);
+			}
+			RadialMenuBuild build = b.radialMenuBuild;
+			build.b1.type = Turret.Type.A01_1;
+			build.b2.type = Turret.Type.B01_1;
+			build.b3.type = Turret.Type.C01_1;
+			build.b4.type = Turret.Type.D01_1;
+			Turret turret2 = Prefabs.turret<TurretCommon>(Turret.Type.A01_2, 2, 80, 20);
+			Prefabs.register(turret2, "turrets/A01_2");
+			Turret turret1 = Prefabs.turret<TurretCommon>(Turret.Type.A01_1, 1, 50, 10);
+			turret1.nextTurretPrefab = turret2.gameObject;
+			build.turretPrefab1 = Prefabs.register(turret1, "turrets/A01_1");
+			foreach (Turret.Type t in new[] { Turret.Type.B01_1, Turret.Type.C01_1, Turret.Type.D01_1 })
+			{
+				GameObject prefab = Prefabs.register(Prefabs.turret<TurretCommon>(t, 1, 60, 10), "turrets/" + t);
+				if (t == Turret.Type.B01_1) build.turretPrefab2 = prefab;
+				if (t == Turret.Type.C01_1) build.turretPrefab3 = prefab;
+				if (t == Turret.Type.D01_1) build.turretPrefab4 = prefab;
 			}
 			b.newBagInfo.iconPrefab = Scene.prefab<NewBugIcon>("newBug").gameObject;
 			b.newBagInfo.iconsGrid.gameObject.AddComponent<UIGrid>();
@@ -166,6 +191,7 @@ public static class Battle
 		path.count = 2;
 		settings.paths.Add(path);
 		settings.startGears = 200;
+		settings.allowedTurrets.AddRange(new[] { Turret.Type.A01_1, Turret.Type.A01_2, Turret.Type.B01_1 });
 		settings.allowedAnts = 2;
 		foreach (string[] bugs in waves)
 		{
@@ -195,7 +221,18 @@ public static class Battle
 			map.kingPlace.transform.position = new Vector3(-0.5f, 0.5f, 0);
 			map.fencePlaces.Add(Scene.make<FencePlace>(map.gameObject, "fencePlace"));
 			map.fencePlaces[0].transform.position = new Vector3(0.3f, 0.3f, 0);
-			map.turretPlacesFolder.SetActive(true);
+			for (int i = 1; i <= 2; ++i)
+			{
+				TurretPlace place = Scene.make<TurretPlace>(map.turretPlacesFolder, "TurretPlace" + i, p =>
+				{
+					p.stones.Add(new Sprite { name = "stone" });
+					p.gameObject.AddComponent<TweenScale>().enabled = false;
+					p.gameObject.AddComponent<PolygonCollider2D>();
+					p.turretInitPrefab = null;
+				});
+				place.transform.position = new Vector3(1.0f * i - 0.5f, -0.4f, 0);
+				place.turretCenter.position = place.transform.position;
+			}
 		});
 		return level;
 	}

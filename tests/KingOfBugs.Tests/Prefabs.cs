@@ -31,7 +31,66 @@ public static class Prefabs
 		var go = new GameObject(name);
 		go.transform.parent = unit.transform;
 		go.transform.localScale = new Vector3(size, size * 2, 1);
-		return go.AddComponent<T>();
+		T area = go.AddComponent<T>();
+		EllipseTrigger trigger = area as EllipseTrigger;
+		if (trigger != null)
+		{
+			trigger.collidingLayers = new[] { EllipseLayer.Units, EllipseLayer.Turrets };
+		}
+		return area;
+	}
+
+	static GameObject child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	// A turret prefab: its chars, its view with the shot points and the range circle, its sight, its body's
+	// collider, its ant surface, and a shell of the given bullet kind.
+	public static T turret<T>(Turret.Type type, int level, int buyCost, int damage, System.Type bullet = null) where T : Turret
+	{
+		var go = new GameObject("turret_" + type);
+		go.SetActive(false);
+		TurretChars chars = go.AddComponent<TurretChars>();
+		chars.buyCost = buyCost;
+		chars.stats = new TurretStats { cooldown = 1f, maxRadius = 300, minRadius = -1, singleDamage = damage, splashDamage = 0 };
+		T turret = go.AddComponent<T>();
+		turret.type = type;
+		turret.level = level;
+		go.AddComponent<TweenScale>().enabled = false;
+		GameObject view = child(go, "view");
+		view.AddComponent<SpriteRenderer>();
+		view.AddComponent<Animator>();
+		child(view, "stand").AddComponent<SpriteRenderer>();
+		foreach (string shot in new[] { "shot_T", "shot_TL", "shot_L", "shot_BL", "shot_B" })
+		{
+			child(view, shot);
+		}
+		GameObject radius = child(view, "radius");
+		radius.AddComponent<UIWidget>();
+		radius.AddComponent<TweenScale>().enabled = false;
+		TweenAlpha alpha = radius.AddComponent<TweenAlpha>();
+		alpha.enabled = false;
+		alpha.from = 0;
+		alpha.to = 1;
+		alpha.duration = 0.3f;
+		TurretView turretView = view.AddComponent<TurretView>();
+		turretView.outerRadius = child(radius, "outer");
+		ColliderTrigger sight = area<ColliderTrigger>(go, "sightArea", 1f);
+		sight.collidingLayers = new[] { EllipseLayer.Units };
+		area<UnitCollider>(go, "collider", 0.1f).ellipseLayer = EllipseLayer.Turrets;
+		DragDropAntSurface surface = child(go, "antSurface").AddComponent<DragDropAntSurface>();
+		surface.turret = turret;
+		surface.turretView = turretView;
+		GameObject shell = new GameObject("shell_" + type);
+		shell.SetActive(false);
+		Bullet b = (Bullet)shell.AddComponent(bullet ?? typeof(BulletTarget));
+		b.turretType = type;
+		child(shell, "view").AddComponent<ShellView>().gameObject.AddComponent<SpriteRenderer>();
+		turret.shellPrefab = register(b, "test-prefabs/shell_" + type + turret.GetInstanceID());
+		return turret;
 	}
 
 	// The prefab stands at its Resources path, out of the scene, ready to be instantiated.
