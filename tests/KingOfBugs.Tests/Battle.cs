@@ -230,7 +230,7 @@ public static class Battle
 					p.gameObject.AddComponent<PolygonCollider2D>();
 					p.turretInitPrefab = null;
 				});
-				place.transform.position = new Vector3(1.0f * i - 0.5f, -0.4f, 0);
+				place.transform.position = new Vector3(i == 1 ? 1.0f : 0.0f, i == 1 ? -0.15f : -0.4f, 0);
 				place.turretCenter.position = place.transform.position;
 			}
 		});

@@ -77,4 +77,42 @@ public class TurretTests : GameTest
 		Assert.Null(place(2).turret);
 		Assert.Equal(40, battle.gears);
 	}
+
+	// Builds a turret of the prefab on the place, as its radial menu does.
+	static Turret buildOn(TurretPlace place, GameObject prefab)
+	{
+		States.State<BattleState>().buildTurret(place, prefab);
+		built();
+		return place.turret;
+	}
+
+	// The turret's animation: its shot event when the attack clip plays, its idle event when the clip ends.
+	static void animate(Turret turret)
+	{
+		TurretView view = turret.GetComponentInChildren<TurretView>();
+		Animator animator = view.GetComponent<Animator>();
+		if (animator.lastTrigger != null && animator.lastTrigger.EndsWith("Attack"))
+		{
+			animator.lastTrigger = null;
+			view.shotFiredEventHandler();
+			view.gotoIdleEventHandler();
+		}
+	}
+
+	[Fact]
+	public void TurretShootsTheBugInItsRange()
+	{
+		Battle.enter(2);
+		Battle.next();
+		Turret turret = buildOn(place(1), Resources.Load<GameObject>("turrets/A01_1"));
+		Battle.ui.startBattleButton.onClick();
+		Unit bug = null;
+		for (int i = 0; i < 300 && (bug == null || bug.charasteristics.hitPoints == bug.charasteristics.maxHitPoints); ++i)
+		{
+			Frames.Run(1);
+			animate(turret);
+			bug = bug ?? Object.FindObjectsOfType<Unit>().FirstOrDefault(u => u.faction == "Monster");
+		}
+		Assert.Equal(bug.charasteristics.maxHitPoints - turret.chars.singleDamage, bug.charasteristics.hitPoints);
+	}
 }
