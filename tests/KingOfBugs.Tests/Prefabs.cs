@@ -20,6 +20,7 @@ public static class Prefabs
 		view.AddComponent<SpriteRenderer>();
 		view.AddComponent<Animator>();
 		view.AddComponent<UnitView>();
+		child(view, "aim").transform.localPosition = new Vector3(0, 0.05f, 0);
 		area<UnitCollider>(go, "collider", 0.1f).ellipseLayer = EllipseLayer.Units;
 		area<ColliderTrigger>(go, "meleeArea", 0.2f);
 		area<ColliderTrigger>(go, "sightArea", 0.8f);

@@ -115,4 +115,98 @@ public class TurretTests : GameTest
 		}
 		Assert.Equal(bug.charasteristics.maxHitPoints - turret.chars.singleDamage, bug.charasteristics.hitPoints);
 	}
+
+	[Fact]
+	public void RangeCircleFadesOutFromFullWhenTheSelectionCloses()
+	{
+		Battle.enter(2);
+		Battle.next();
+		Turret turret = buildOn(place(1), Resources.Load<GameObject>("turrets/A01_1"));
+		UIWidget circle = turret.GetComponentInChildren<TurretView>().outerRadius.transform.parent.GetComponent<UIWidget>();
+
+		Battle.ui.setTurretPlaceSelection(place(1));
+		Frames.Run(2);
+		Assert.InRange(circle.alpha, 0.05f, 0.5f);
+		Battle.ui.clearTurretPlaceSelection();
+		Assert.True(circle.alpha > 0.8f);
+		Frames.RunSeconds(0.5f);
+		Assert.Equal(0f, circle.alpha);
+	}
+
+	// Two bugs put on the path: a walker nearer the track's end, a flyer farther.
+	static Unit[] walkerAndFlyer(Vector2 walker, Vector2 flyer)
+	{
+		Unit fly = Battle.bug("pers_s_fly", 30, 5);
+		fly.GetComponent<UnitCharacteristics>().group = Unit.Group.Group4;
+		fly.GetComponent<UnitCharacteristics>().isFlying = true;
+		WavePath path = Object.FindObjectOfType<WavePath>();
+		GameObject w = Utils.spawnUnit(Battle.bug("pers_s_walker", 30, 5).gameObject, "Monster", walker, path);
+		GameObject f = Utils.spawnUnit(fly.gameObject, "Monster", flyer, path);
+		foreach (GameObject bug in new[] { w, f })
+		{
+			bug.GetComponent<Monster>().init(bug.GetComponent<Unit>(), path.baseTrack, bug.transform.position);
+		}
+		return new[] { w.GetComponent<Unit>(), f.GetComponent<Unit>() };
+	}
+
+	[Fact]
+	public void TheSplittingGunPrefersFlyers()
+	{
+		Battle.enter(2);
+		Battle.next();
+		TurretC03 prefab = Prefabs.turret<TurretC03>(Turret.Type.C03_1, 1, 50, 10);
+		foreach (Turret.FacingDirection dir in new[] { Turret.FacingDirection.R, Turret.FacingDirection.L, Turret.FacingDirection.TR })
+		{
+			var gun = new GameObject("gun" + dir);
+			gun.transform.parent = prefab.transform.Find("view");
+			gun.AddComponent<Animator>();
+			TurretC03GunView view = gun.AddComponent<TurretC03GunView>();
+			view.facingDir = dir;
+			view.shotSpawn = new GameObject("shot");
+			view.shotSpawn.transform.parent = gun.transform;
+			prefab.gunViews.Add(view);
+		}
+		Turret turret = buildOn(place(1), Prefabs.register(prefab, "turrets/C03_1"));
+		Unit[] bugs = walkerAndFlyer(new Vector2(1.4f, -0.1f), new Vector2(1.6f, -0.1f));
+
+		TurretC03GunView right = ((TurretC03)turret).guns[Turret.FacingDirection.R];
+		for (int i = 0; i < 60 && right.GetComponent<Animator>().lastTrigger != "Attack"; ++i)
+		{
+			Frames.Run(1);
+		}
+		right.shotFiredEventHandler();
+		Frames.RunSeconds(2f);
+		Assert.Equal(bugs[0].charasteristics.maxHitPoints, bugs[0].charasteristics.hitPoints);
+		Assert.True(bugs[1].charasteristics.hitPoints < bugs[1].charasteristics.maxHitPoints);
+	}
+
+	[Fact]
+	public void PuddleShellsLeaveAPuddleThatSlows()
+	{
+		Battle.bug("pers_s_heavy").GetComponent<UnitCharacteristics>().group = Unit.Group.Group3;
+		Battle.enter(2, 0, new[] { new[] { "pers_s_heavy" } });
+		Battle.next();
+		TurretCommon prefab = Prefabs.turret<TurretCommon>(Turret.Type.B02_1, 1, 50, 10, typeof(PuddleBullet));
+		SlowingPuddle puddle = Scene.prefab<SlowingPuddle>("puddle", p =>
+		{
+			p.radius = 200;
+			p.livingTime = 5;
+			p.modifier = new UnitStats { speed = 0.5f, singleDefence1 = 1, singleDefence2 = 1, singleDefence3 = 1 };
+			var area = new GameObject("collider");
+			area.transform.parent = p.transform;
+			area.AddComponent<ColliderTrigger>().collidingLayers = new[] { EllipseLayer.Units };
+		});
+		prefab.shellPrefab.GetComponent<PuddleBullet>().puddlePrefabs = new[] { puddle.gameObject };
+		Turret turret = buildOn(place(1), Prefabs.register(prefab, "turrets/B02_1"));
+		Battle.ui.startBattleButton.onClick();
+
+		for (int i = 0; i < 300 && Object.FindObjectOfType<SlowingPuddle>() == null; ++i)
+		{
+			Frames.Run(1);
+			animate(turret);
+		}
+		Assert.NotNull(Object.FindObjectOfType<SlowingPuddle>());
+		Frames.Run(3);
+		Assert.NotNull(Object.FindObjectsOfType<Unit>().Single(u => u.faction == "Monster").GetComponent<SlowEffect>());
+	}
 }

@@ -85,7 +85,7 @@ public class TurretC03GunView : SpriteResizable
         {
             group4 = unitList;
         }
-        foreach (GameObject unit in unitList)
+        foreach (GameObject unit in group4)
         {
             Monster m = unit.GetComponent<Monster>();
             if (m != null)

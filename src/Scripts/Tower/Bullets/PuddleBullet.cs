@@ -9,7 +9,7 @@ public class PuddleBullet : BulletTarget
 	{
 		base.onExploded( pos );
 
-        if(puddlePrefab != null)
+        if(puddlePrefabs.Length > 0)
         {
             int index = Random.Range(0, puddlePrefabs.Length);
 

@@ -81,8 +81,8 @@ public class TurretView : SpriteResizable
         if (ta)
         {
             ta.PlayForward();
-            ts.ResetToBeginning();
-            ts.PlayForward();
+            ta.ResetToBeginning();
+            ta.PlayForward();
         }
     }
 
@@ -111,8 +111,8 @@ public class TurretView : SpriteResizable
         if (ta)
         {
             ta.PlayReverse();
-            ts.ResetToBeginning();
-            ts.PlayReverse();
+            ta.ResetToBeginning();
+            ta.PlayReverse();
         }
     }
 }
