@@ -383,10 +383,16 @@ public static class NGUITools
 	public static int RandomRange(int min, int max) { return UnityEngine.Random.Range(min, max + 1); }
 }
 
-// A drag: Start remembers the parent; move shifts it; release puts it back on its parent.
+// A drag: Start remembers the parent; move shifts it; release puts it back on its parent. UICamera's drag
+// messages (OnDragStart, OnDrag, OnDragEnd) drive it; the finger's surface is the object under it, if any.
 public class UIDragDropItem : MonoBehaviour
 {
 	protected Transform mParent;
+	public static GameObject hoveredSurface;
+
+	void OnDragStart() { OnDragDropStart(); }
+	void OnDrag(Vector2 delta) { OnDragDropMove(delta); }
+	void OnDragEnd() { OnDragDropRelease(hoveredSurface); }
 
 	protected virtual void Start() { mParent = transform.parent; }
 	protected virtual void OnDragDropStart() { if (mParent == null) mParent = transform.parent; }

@@ -145,6 +145,7 @@ namespace UnityEngine
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
 		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
 			foreach (Component c in components.ToArray()) if (c is MonoBehaviour) Lifecycle.call(c, method, value);
@@ -195,6 +196,7 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string method) { gameObject.SendMessage(method); }
+		public void SendMessage(string method, object value) { gameObject.SendMessage(method, value); }
 		internal override void destroyNow()
 		{
 			if (destroyed) return;

@@ -102,6 +102,36 @@ public static class Prefabs
 		return root.gameObject;
 	}
 
+	// A trap of every level of the DB at its prefabPath: the trap, its "collider" sight, its view, and the
+	// place collider with its arrow that shows where it may go while dragged.
+	public static void traps()
+	{
+		foreach (TrapData trap in Global.instance.trapsDB)
+			foreach (TrapLevelData level in trap.traps)
+			{
+				var go = new GameObject(trap.type);
+				go.SetActive(false);
+				System.Type kind = trap.type == "tr_granata" ? typeof(GrenadeTrap) : typeof(MineTrap);
+				((Trap)go.AddComponent(kind)).soundsOnUse.Add(new AudioClip { name = "boom" });
+				ColliderTrigger sight = area<ColliderTrigger>(go, "collider", 0.2f);
+				sight.collidingLayers = new[] { EllipseLayer.Units };
+				GameObject view = child(go, "view");
+				view.AddComponent<SpriteRenderer>();
+				view.AddComponent<Animator>();
+				view.AddComponent<TrapView>();
+				TrapPlaceCollider place = child(go, "place").AddComponent<TrapPlaceCollider>();
+				place.view = child(place.gameObject, "view").AddComponent<SpriteRenderer>();
+				var arrow = new GameObject("arrow");
+				arrow.SetActive(false);
+				TrapPlaceArrow a = arrow.AddComponent<TrapPlaceArrow>();
+				a.viewPlace = child(arrow, "viewPlace").transform;
+				a.greenArrow = child(arrow, "green").AddComponent<SpriteRenderer>();
+				a.redArrow = child(arrow, "red").AddComponent<SpriteRenderer>();
+				place.arrowPrefab = register(a, "test-prefabs/arrow" + a.GetInstanceID());
+				register(go.transform, level.prefabPath);
+			}
+	}
+
 	// The king of every sword and armor, at "king/king_<sword><armor>/...", and every fence level at its prefabPath.
 	public static void kingAndFences()
 	{

@@ -1,0 +1,75 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TrapTests : GameTest
+{
+	BattleState battle { get { return States.State<BattleState>(); } }
+
+	static Unit bug()
+	{
+		return Object.FindObjectsOfType<Unit>().FirstOrDefault(u => u.faction == "Monster");
+	}
+
+	// The finger drags the trap from its button to the point and lets it go there.
+	static void drag(TrapButton button, Vector3 to)
+	{
+		button.dragDrop.gameObject.SendMessage("OnDragStart");
+		button.dragDrop.gameObject.SendMessage("OnDrag", (Vector2)(to - button.dragDrop.transform.localPosition));
+		button.dragDrop.transform.position = to;
+		button.dragDrop.gameObject.SendMessage("OnDragEnd");
+	}
+
+	[Fact]
+	public void AMinePlacedOnThePathBlowsUpUnderTheBug()
+	{
+		Prefabs.traps();
+		Battle.enter(2);
+		Battle.next();
+		TrapButton button = Battle.ui.trapButton0;
+		Assert.Equal("tr_mina_lvl1", button.data.type);
+		Battle.ui.startBattleButton.onClick();
+
+		drag(button, new Vector3(1.2f, 0, 0));
+		MineTrap mine = Object.FindObjectsOfType<MineTrap>().Single(t => !t.isFake);
+		Assert.False(button.dragDrop.enabled);
+		Assert.Equal(0.5f, button.cooldownBar.alpha);
+		Assert.Equal(1, Global.instance.playerManager.findTrapSave("tr_mina").progress);
+
+		for (int i = 0; i < 200 && mine.GetComponentInChildren<TrapView>().GetComponent<Animator>().lastTrigger != "Activate"; ++i)
+		{
+			Frames.Run(1);
+		}
+		Unit target = bug();
+		mine.GetComponentInChildren<TrapView>().activatedEventHandler();
+		Assert.True(button.data.damage >= target.charasteristics.maxHitPoints);
+		Assert.True(target.isDead());
+	}
+
+	[Fact]
+	public void AGrenadeCannotGoOnTheWall()
+	{
+		Prefabs.traps();
+		Battle.enter(2);
+		Battle.next();
+		TrapButton button = Battle.ui.trapButton1;
+		Assert.Equal("tr_granata_lvl1", button.data.type);
+		BoxCollider2D wall = Battle.level.trapsWall.gameObject.AddComponent<BoxCollider2D>();
+		battle.trapsWall.colliders = new Collider2D[] { wall };
+
+		button.dragDrop.gameObject.SendMessage("OnDragStart");
+		TrapPlaceCollider place = button.dragDrop.GetComponentInChildren<TrapPlaceCollider>();
+		place.SendMessage("OnTriggerEnter2D", wall);
+		Assert.False(place.canBePlaced());
+		button.dragDrop.gameObject.SendMessage("OnDragEnd");
+		Assert.DoesNotContain(Object.FindObjectsOfType<GrenadeTrap>(), t => !t.isFake);
+
+		button.dragDrop.gameObject.SendMessage("OnDragStart");
+		place = button.dragDrop.GetComponentsInChildren<TrapPlaceCollider>().Last();
+		place.SendMessage("OnTriggerEnter2D", wall);
+		place.SendMessage("OnTriggerExit2D", wall);
+		Assert.True(place.canBePlaced());
+		button.dragDrop.gameObject.SendMessage("OnDragEnd");
+		Assert.Single(Object.FindObjectsOfType<GrenadeTrap>(), t => !t.isFake);
+	}
+}
