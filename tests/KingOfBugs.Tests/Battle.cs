@@ -75,10 +75,11 @@ public static class Battle
 		ui = Scene.make<BattleUI>(null, "BattleUI", b =>
 		{
 			b.antButtons = Scene.many<AntButton>(b, "ant", 5);
-			b.antDrags = Scene.many<DragDropAnt>(b, "antDrag", 4);
-			foreach (DragDropAnt d in b.antDrags)
+			b.antDrags = Scene.many<DragDropAnt>(b, "antDrag", 5);
+			for (int i = 0; i < b.antDrags.Count; ++i)
 			{
-				d.gameObject.AddComponent<UISprite>();
+				b.antDrags[i].id = i;
+				b.antDrags[i].gameObject.AddComponent<UISprite>();
 			}
 			b.kingLives.foregroundWidget = Scene.make<UISprite>(b.kingLives.gameObject, "fg");
 			b.goldCountLabel.gameObject.AddComponent<CounterAnimator>();
@@ -116,23 +117,23 @@ public static class Battle
 				}
 				menu.gameObject.SetActive(false);
 			}
+			// The build menu offers the four kinds of the first level; A01 upgrades to B01, and has its ant variant.
 			RadialMenuBuild build = b.radialMenuBuild;
 			build.b1.type = Turret.Type.A01_1;
-			build.b2.type = Turret.Type.B01_1;
-			build.b3.type = Turret.Type.C01_1;
-			build.b4.type = Turret.Type.D01_1;
-			Turret turret2 = Prefabs.turret<TurretCommon>(Turret.Type.A01_2, 2, 80, 20);
-			Prefabs.register(turret2, "turrets/A01_2");
-			Turret turret1 = Prefabs.turret<TurretCommon>(Turret.Type.A01_1, 1, 50, 10);
-			turret1.nextTurretPrefab = turret2.gameObject;
-			build.turretPrefab1 = Prefabs.register(turret1, "turrets/A01_1");
-			foreach (Turret.Type t in new[] { Turret.Type.B01_1, Turret.Type.C01_1, Turret.Type.D01_1 })
-			{
-				GameObject prefab = Prefabs.register(Prefabs.turret<TurretCommon>(t, 1, 60, 10), "turrets/" + t);
-				if (t == Turret.Type.B01_1) build.turretPrefab2 = prefab;
-				if (t == Turret.Type.C01_1) build.turretPrefab3 = prefab;
-				if (t == Turret.Type.D01_1) build.turretPrefab4 = prefab;
-			}
+			build.b2.type = Turret.Type.A02_1;
+			build.b3.type = Turret.Type.A03_1;
+			build.b4.type = Turret.Type.A04_1;
+			Turret b01 = Prefabs.turret<TurretCommon>(Turret.Type.B01_1, 2, 80, 20);
+			Turret a01 = Prefabs.turret<TurretCommon>(Turret.Type.A01_1, 1, 50, 10);
+			Turret a01ant = Prefabs.turret<TurretCommon>(Turret.Type.A01_2, 1, 50, 15);
+			a01.nextTurretPrefab = Prefabs.register(b01, "turrets/B01_1");
+			a01ant.thereAnt = true;
+			a01ant.alterTurretPrefab = Prefabs.register(a01, "turrets/A01_1");
+			a01.alterTurretPrefab = Prefabs.register(a01ant, "turrets/A01_2");
+			build.turretPrefab1 = a01.gameObject;
+			build.turretPrefab2 = Prefabs.register(Prefabs.turret<TurretCommon>(Turret.Type.A02_1, 1, 60, 10), "turrets/A02_1");
+			build.turretPrefab3 = Prefabs.register(Prefabs.turret<TurretCommon>(Turret.Type.A03_1, 1, 60, 10), "turrets/A03_1");
+			build.turretPrefab4 = Prefabs.register(Prefabs.turret<TurretCommon>(Turret.Type.A04_1, 1, 60, 10), "turrets/A04_1");
 			b.newBagInfo.iconPrefab = Scene.prefab<NewBugIcon>("newBug").gameObject;
 			b.newBagInfo.iconsGrid.gameObject.AddComponent<UIGrid>();
 		});
@@ -191,7 +192,7 @@ public static class Battle
 		path.count = 2;
 		settings.paths.Add(path);
 		settings.startGears = 200;
-		settings.allowedTurrets.AddRange(new[] { Turret.Type.A01_1, Turret.Type.A01_2, Turret.Type.B01_1 });
+		settings.allowedTurrets.AddRange(new[] { Turret.Type.A01_1, Turret.Type.A02_1, Turret.Type.B01_1 });
 		settings.allowedAnts = 2;
 		foreach (string[] bugs in waves)
 		{

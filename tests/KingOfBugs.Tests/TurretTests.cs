@@ -51,7 +51,7 @@ public class TurretTests : GameTest
 		upgrade.onUpgradeClick();
 		upgrade.onUpgradeClick();
 		built();
-		Assert.Equal(Turret.Type.A01_2, place(1).turret.type);
+		Assert.Equal(Turret.Type.B01_1, place(1).turret.type);
 		Assert.Equal(gears - 50 - 80, battle.gears);
 		Assert.True(turret == null);
 
