@@ -220,8 +220,11 @@ public static class Battle
 		{
 			map.tag = "LevelMap";
 			map.kingPlace.transform.position = new Vector3(-0.5f, 0.5f, 0);
-			map.fencePlaces.Add(Scene.make<FencePlace>(map.gameObject, "fencePlace"));
-			map.fencePlaces[0].transform.position = new Vector3(0.3f, 0.3f, 0);
+			for (int i = 0; i < 2; ++i)
+			{
+				map.fencePlaces.Add(Scene.make<FencePlace>(map.gameObject, "fencePlace" + i));
+				map.fencePlaces[i].transform.position = new Vector3(0.3f, 0.3f - 0.6f * i, 0);
+			}
 			for (int i = 1; i <= 2; ++i)
 			{
 				TurretPlace place = Scene.make<TurretPlace>(map.turretPlacesFolder, "TurretPlace" + i, p =>

@@ -17,7 +17,7 @@ public class BattleTests : GameTest
 		Assert.Equal(Global.instance.playerManager.getUsedSwordLevelData().damage, king.charasteristics.attack);
 		Assert.Equal(Global.instance.playerManager.getUsedArmorLevelData().protection, king.charasteristics.maxHitPoints);
 		Assert.NotNull(king.GetComponent<KingAI>());
-		Assert.NotNull(Object.FindObjectsOfType<Guardian>().Single());
+		Assert.Equal(2, Object.FindObjectsOfType<Guardian>().Length);
 		Assert.Equal("tr_mina_lvl1", Battle.ui.trapButton0.data.type);
 		Assert.Null(Battle.ui.trapButton2.data);
 
