@@ -115,4 +115,31 @@ public class UnitTests : GameTest
 		Assert.True(bug == null);
 		Assert.Empty(battle.orientationSystem.getUnitsByFaction("Monster"));
 	}
+
+	[Fact]
+	public void ABugOnlyInSightMakesTheKingWalkToIt()
+	{
+		King king = enter();
+		Frames.Run(2);
+		spawn("pers_s_b1", (Vector2)king.transform.position + new Vector2(0.3f, 0));
+		for (int i = 0; i < 10 && state(king) != "MoveToTarget"; ++i)
+		{
+			Frames.Run(1);
+		}
+		Assert.Equal("MoveToTarget", state(king));
+	}
+
+	[Fact]
+	public void APassiveSkillAddsItsModifierOnce()
+	{
+		Unit prefab = Battle.bug("pers_s_armored", 30);
+		UnitPassiveSkill skill = prefab.gameObject.AddComponent<UnitPassiveSkill>();
+		skill.modifier = new UnitStats { maxHitPoints = 20, speed = 1, singleDefence1 = 1, singleDefence2 = 1, singleDefence3 = 1 };
+		enter();
+		Unit bug = spawn("pers_s_armored", new Vector2(1.8f, 0));
+		Frames.Run(1);
+		Assert.Equal(50, bug.charasteristics.maxHitPoints);
+		bug.GetComponent<UnitPassiveSkill>().deinit();
+		Assert.Equal(30, bug.charasteristics.maxHitPoints);
+	}
 }

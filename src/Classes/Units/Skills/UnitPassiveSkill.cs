@@ -15,10 +15,6 @@ public class UnitPassiveSkill : UnitSkill
 	protected override void Start () 
 	{
 		base.Start();
-		if(isUnlocked)
-		{
-			unlock();
-		}
 	}
 	
 	public override void unlock()
