@@ -20,7 +20,7 @@ public static class Battle
 		FsmGameObject target = fsm.Variables.GetFsmGameObject("target");
 		FsmObject skill = fsm.Variables.FindFsmObject("activeSkill");
 		fsm.AddState(new FsmState("Idle", new ActionPatrolToPoint { targetPoint = point, target = target }));
-		fsm.AddState(new FsmState("MoveToPoint", new HeroMoveToPoint { targetPoint = point, target = target }));
+		fsm.AddState(new FsmState("MoveToPoint", new HeroMoveToPoint { targetPoint = point, target = target }).On("EnemyInMelee", "Idle").On("MeleeAttacked", "Idle"));
 		fsm.AddState(new FsmState("UseSkill", new ActionUseSkill { target = target, skill = skill }));
 		fsm.AddState(new FsmState("MoveToTarget", new HeroMoveToTarget { target = target }));
 		fsm.AddState(new FsmState("Death", new HeroDeath()).On("Resurrect", "Idle"));

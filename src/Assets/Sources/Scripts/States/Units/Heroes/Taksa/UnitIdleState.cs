@@ -3,8 +3,8 @@ using UnityEngine;
 
 namespace HutongGames.PlayMaker.Actions
 {
-	// Base of the idle actions: on entry it meets the enemies already in melee or sight, else it goes on to
-	// the next point of the unit's way (asked from its AI).
+	// Base of the idle actions: on entry it meets an enemy already in melee (and stays to fight it) or in
+	// sight, else it goes on to the next point of the unit's way (asked from its AI).
 	public class UnitIdleState : UnitState
 	{
 		public FsmGameObject target;
@@ -15,8 +15,9 @@ namespace HutongGames.PlayMaker.Actions
 			if (enemy != null)
 			{
 				this.onEnemyInMelee(enemy);
+				return;
 			}
-			enemy = this.Fsm.IsSwitchingState ? null : this.unit.getRealEnemyInSight(null, false);
+			enemy = this.unit.getRealEnemyInSight(null, false);
 			if (enemy != null)
 			{
 				this.onEnemyInSight(enemy);
