@@ -100,8 +100,10 @@ namespace HutongGames.PlayMaker
 			foreach (FsmStateAction a in state.Actions) a.Fsm = this;
 		}
 
+		// The first event that finds a transition wins; later ones wait for the switch to be over.
 		public void Event(string eventName)
 		{
+			if (pending != null) return;
 			string target = ActiveState == null ? null : ActiveState.target(eventName);
 			if (target == null) target = GlobalTransitions.Where(t => t.EventName == eventName).Select(t => t.ToState).FirstOrDefault();
 			FsmState to = target == null ? null : GetState(target);
