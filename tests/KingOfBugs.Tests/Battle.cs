@@ -134,6 +134,10 @@ public static class Battle
 			build.turretPrefab2 = Prefabs.register(Prefabs.turret<TurretCommon>(Turret.Type.A02_1, 1, 60, 10), "turrets/A02_1");
 			build.turretPrefab3 = Prefabs.register(Prefabs.turret<TurretCommon>(Turret.Type.A03_1, 1, 60, 10), "turrets/A03_1");
 			build.turretPrefab4 = Prefabs.register(Prefabs.turret<TurretCommon>(Turret.Type.A04_1, 1, 60, 10), "turrets/A04_1");
+			Global.instance.turretsDB = new List<Turret> { a01, a01ant, b01 };
+			b.battleTutorial.tag = "MainObject";
+			Scenes.hints(b.battleTutorial);
+			b.battleTutorial.tutorialPrefab = Scene.prefab<TutorialComics>("comics", c => c.image.sprite2D = new Sprite()).gameObject;
 			b.newBagInfo.iconPrefab = Scene.prefab<NewBugIcon>("newBug").gameObject;
 			b.newBagInfo.iconsGrid.gameObject.AddComponent<UIGrid>();
 		});
@@ -193,6 +197,10 @@ public static class Battle
 		settings.paths.Add(path);
 		settings.startGears = 200;
 		settings.allowedTurrets.AddRange(new[] { Turret.Type.A01_1, Turret.Type.A02_1, Turret.Type.B01_1 });
+		if (States.State<BattleState>().levelToLoad == 1)
+		{
+			settings.turretTutorials.Add(Turret.Type.A01_1);
+		}
 		settings.allowedAnts = 2;
 		foreach (string[] bugs in waves)
 		{

@@ -58,6 +58,7 @@ public static class Prefabs
 		chars.buyCost = buyCost;
 		chars.stats = new TurretStats { cooldown = 1f, maxRadius = 300, minRadius = -1, singleDamage = damage, splashDamage = 0 };
 		T turret = go.AddComponent<T>();
+		turret.chars = chars;
 		turret.type = type;
 		turret.level = level;
 		go.AddComponent<TweenScale>().enabled = false;

@@ -92,7 +92,6 @@ public class KingUpgradesWindow : MonoBehaviour {
         PlayerManager.onUseNewSkill -= onUseNewSkill;
     }
     public void show(SkillType skillType) {
-		Global.instance.playerManager.tutorial.skillsWasOpened ++;
         window.show();
         currentSkilltype = skillType;
         switch (skillType) {
