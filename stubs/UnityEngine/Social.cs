@@ -31,7 +31,8 @@ namespace UnityEngine
 	{
 		static readonly SocialPlatforms.ILocalUser user = new SocialPlatforms.LocalUser();
 		public static SocialPlatforms.ILocalUser localUser { get { return user; } }
-		public static void ShowAchievementsUI() { Debug.Log("Social: achievements UI needs a signed-in user"); }
+		public static int achievementsUIRequests;
+		public static void ShowAchievementsUI() { achievementsUIRequests++; Debug.Log("Social: achievements UI needs a signed-in user"); }
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			Debug.Log("Social: progress " + achievementID + " " + progress + " not reported (not signed in)");

@@ -35,6 +35,7 @@ public abstract class GameTest : IDisposable
 		{
 			UnityEngine.Object.DestroyImmediate(states);
 		}
+		AchievementsManager.enemyKilledDispatch();
 		PlayerPrefs.DeleteAll();
 		Global.instance.playerManager.resetPlayer();
 		if (analytics == null)
