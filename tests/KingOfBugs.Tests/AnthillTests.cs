@@ -176,4 +176,30 @@ public class AnthillTests : GameTest
 		Assert.Equal(crystals, player.crystalsCount);
 		Assert.Equal(100, player.getTurretBuyCost(Turret.Type.A01_1, 100));
 	}
+
+	[Fact]
+	public void EncyclopediaShowsTheBugsMetAndTheUnlockedTurrets()
+	{
+		player.addEncounteredMonster("pers_s_b1");
+		States.Change<AnthillState>();
+		Frames.Run(1);
+		hub.showEncyclopedia();
+		EncyclopediaWindow window = Object.FindObjectOfType<EncyclopediaWindow>();
+		EncyclopediaBugsWindow bugs = window.bugsPanel;
+		Assert.Equal(LocDB.Get("#pers_s_b1"), bugs.bugTitle.text);
+		Assert.Equal("30", bugs.healthLabel.text);
+		EncyclopediaBugListItem unmet = bugs.GetComponentsInChildren<EncyclopediaBugListItem>().Single(i => i.bugType == "pers_s_a1");
+		Assert.False(unmet.GetComponent<BoxCollider>().enabled);
+
+		EncyclopediaTurretsWindow turrets = window.turretsPanel;
+		EncyclopediaTurretButton locked = turrets.GetComponentsInChildren<EncyclopediaTurretButton>(true).Single(b => b.type == Turret.Type.A02_1);
+		Assert.True(locked.block.activeSelf);
+		Assert.Equal(LocDB.Get("#turret_A01_1"), turrets.turretTitle.text);
+		Assert.Equal("10", turrets.attackLabel.text);
+		turrets.rightTurretToggle.value = true;
+		Assert.Equal(LocDB.Get("#turret_A01_2"), turrets.turretTitle.text);
+
+		turrets.onDetailsClick();
+		Assert.Same(States.State<PTutorialState>(), States.Current);
+	}
 }

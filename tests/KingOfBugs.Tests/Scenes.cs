@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 // The objects of the game's scenes that the jobs look up, built once per kind.
@@ -186,11 +187,55 @@ public static class Scenes
 			t.onChange.Add(new EventDelegate(upgrades, "onIconClick"));
 		}
 		upgrades.gameObject.SetActive(false);
-		Scene.make<EncyclopediaGUI>();
+		encyclopedia();
 		Scene.make<NewTrapGUI>().window.gameObject.SetActive(false);
 		billing();
 		Prefabs.kingAndFences();
 		return hub;
+	}
+
+	// The encyclopedia: a list item for two bugs, a button for two turret kinds, and the DB prefabs they show.
+	public static EncyclopediaGUI encyclopedia()
+	{
+		EncyclopediaGUI gui = Scene.make<EncyclopediaGUI>();
+		EncyclopediaWindow window = gui.window;
+		Global.instance.bugsDB = new List<Unit> { Battle.bug("pers_s_b1"), Battle.bug("pers_s_a1") };
+		for (int i = 0; i < Global.instance.bugsDB.Count; ++i)
+		{
+			EncyclopediaBugListItem item = Scene.make<EncyclopediaBugListItem>(window.bugsPanel.gameObject, "bug" + i, b =>
+			{
+				b.gameObject.AddComponent<BoxCollider>();
+				UIToggle t = b.gameObject.AddComponent<UIToggle>();
+				t.group = 30;
+				t.onChange.Add(new EventDelegate(b, "onSelected"));
+			});
+			item.bugType = Global.instance.bugsDB[i].name;
+			item.transform.localPosition = new Vector3(i * 100, 0, 0);
+		}
+		Global.instance.turretsDB = new List<Turret>();
+		foreach (Turret.Type type in new[] { Turret.Type.A01_1, Turret.Type.A01_2, Turret.Type.A02_1, Turret.Type.A02_2 })
+		{
+			Global.instance.turretsDB.Add(Prefabs.turret<TurretCommon>(type, 1, 50, 10));
+			if (type.ToString().EndsWith("_2"))
+			{
+				continue;
+			}
+			EncyclopediaTurretButton button = Scene.make<EncyclopediaTurretButton>(window.turretsPanel.gameObject, "turret" + type, b =>
+			{
+				b.gameObject.AddComponent<BoxCollider>();
+				UIToggle t = b.gameObject.AddComponent<UIToggle>();
+				t.group = 31;
+				t.onChange.Add(new EventDelegate(b, "onSelected"));
+			});
+			button.type = type;
+		}
+		EncyclopediaTurretsWindow turrets = window.turretsPanel;
+		turrets.turretTutorialPrefab = Scene.prefab<TutorialComics>("comics", c => c.image.sprite2D = new Sprite()).gameObject;
+		turrets.leftTurretToggle.group = turrets.rightTurretToggle.group = 32;
+		turrets.leftTurretToggle.onChange.Add(new EventDelegate(turrets, "onNoAntTurretSelected"));
+		turrets.rightTurretToggle.onChange.Add(new EventDelegate(turrets, "onAntTurretSelected"));
+		window.gameObject.SetActive(false);
+		return gui;
 	}
 
 	static void tab(UIToggle toggle, MonoBehaviour window, string method, Transform grid)
