@@ -209,4 +209,60 @@ public class TurretTests : GameTest
 		Frames.Run(3);
 		Assert.NotNull(Object.FindObjectsOfType<Unit>().Single(u => u.faction == "Monster").GetComponent<SlowEffect>());
 	}
+
+	// A turret of the first kind whose shells are of the given kind, on the first place; it shoots the wave's
+	// bug until the bug is hit.
+	static Unit shotWith(System.Type shell, System.Action<Bullet> setup)
+	{
+		Battle.bug("pers_s_tough", 1000);
+		Battle.enter(2, 0, new[] { new[] { "pers_s_tough" } });
+		Battle.next();
+		TurretCommon prefab = Prefabs.turret<TurretCommon>(Turret.Type.A01_1, 1, 50, 10, shell);
+		setup(prefab.shellPrefab.GetComponent<Bullet>());
+		Turret turret = buildOn(place(1), Prefabs.register(prefab, "test-prefabs/shell-turret"));
+		Battle.ui.startBattleButton.onClick();
+		Unit bug = null;
+		for (int i = 0; i < 300 && (bug == null || bug.charasteristics.hitPoints == bug.charasteristics.maxHitPoints); ++i)
+		{
+			Frames.Run(1);
+			animate(turret);
+			bug = bug ?? Object.FindObjectsOfType<Unit>().FirstOrDefault(u => u.faction == "Monster");
+		}
+		Frames.Run(1);
+		return bug;
+	}
+
+	static UnitStats halfSpeed()
+	{
+		return new UnitStats { speed = 0.5f, singleDefence1 = 1, singleDefence2 = 1, singleDefence3 = 1 };
+	}
+
+	[Fact]
+	public void ASlowingShellSlowsTheBugForItsTime()
+	{
+		Unit bug = shotWith(typeof(SlowingBullet), b => { ((SlowingBullet)b).modifier = halfSpeed(); ((SlowingBullet)b).duration = 1; });
+		Assert.NotNull(bug.GetComponent<SlowEffect>());
+		Assert.Equal(bug.charasteristics.baseStats.speed * 0.5f, bug.charasteristics.stats.speed, 3);
+		Frames.RunSeconds(1.5f);
+		Assert.Null(bug.GetComponent<SlowEffect>());
+	}
+
+	[Fact]
+	public void ADamagingShellKeepsHurtingTheBug()
+	{
+		Unit bug = shotWith(typeof(DamagingBullet), b => { ((DamagingBullet)b).modifier = halfSpeed(); ((DamagingBullet)b).duration = 3; ((DamagingBullet)b).damagePerSecond = 7; });
+		Assert.NotNull(bug.GetComponent<DOTEffect>());
+		int hp = bug.charasteristics.hitPoints;
+		Frames.RunSeconds(2.1f);
+		Assert.InRange(hp - bug.charasteristics.hitPoints, 14, 21);
+	}
+
+	[Fact]
+	public void AStunShellStunsTheBug()
+	{
+		Unit bug = shotWith(typeof(StunBullet), b => ((StunBullet)b).stakePrefab = Scene.prefab<UIWidget>("stake").gameObject);
+		Assert.True(bug.isStunned);
+		Frames.RunSeconds(1.5f);
+		Assert.False(bug.isStunned);
+	}
 }
