@@ -112,8 +112,17 @@ public static class Prefabs
 			{
 				var go = new GameObject(trap.type);
 				go.SetActive(false);
-				System.Type kind = trap.type == "tr_granata" ? typeof(GrenadeTrap) : typeof(MineTrap);
-				((Trap)go.AddComponent(kind)).soundsOnUse.Add(new AudioClip { name = "boom" });
+				System.Type kind = trap.type == "tr_granata" ? typeof(GrenadeTrap) : trap.type == "tr_pauk" ? typeof(SpiderTrap) : trap.type == "tr_boloto" ? typeof(SwampTrap) : typeof(MineTrap);
+				Trap t = (Trap)go.AddComponent(kind);
+				t.soundsOnUse.Add(new AudioClip { name = "boom" });
+				if (t is SpiderTrap)
+				{
+					((SpiderTrap)t).hands = child(go, "hands");
+				}
+				if (t is SwampTrap)
+				{
+					((SwampTrap)t).modifier = new UnitStats { speed = 0.5f, singleDefence1 = 1, singleDefence2 = 1, singleDefence3 = 1 };
+				}
 				ColliderTrigger sight = area<ColliderTrigger>(go, "collider", 0.2f);
 				sight.collidingLayers = new[] { EllipseLayer.Units };
 				GameObject view = child(go, "view");

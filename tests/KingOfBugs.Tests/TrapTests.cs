@@ -72,4 +72,43 @@ public class TrapTests : GameTest
 		button.dragDrop.gameObject.SendMessage("OnDragEnd");
 		Assert.Single(Object.FindObjectsOfType<GrenadeTrap>(), t => !t.isFake);
 	}
+
+	// The trap of the profile's third slot, laid on the path in front of the wave's bug.
+	static Trap lay(string type)
+	{
+		Prefabs.traps();
+		Global.instance.playerManager.unlockTrap(type);
+		Battle.enter(2);
+		Battle.next();
+		Battle.ui.startBattleButton.onClick();
+		drag(Battle.ui.trapButton2, new Vector3(1.2f, 0, 0));
+		return Object.FindObjectsOfType<Trap>().Single(t => !t.isFake);
+	}
+
+	[Fact]
+	public void TheSpiderStunsAndCarriesOffABug()
+	{
+		Trap spider = lay("tr_pauk");
+		for (int i = 0; i < 200 && spider.GetComponentInChildren<TrapView>().GetComponent<Animator>().lastTrigger != "Activate"; ++i)
+		{
+			Frames.Run(1);
+		}
+		spider.GetComponentInChildren<TrapView>().activatedEventHandler();
+		Unit caught = bug();
+		Assert.NotNull(caught.GetComponent<StunEffect>());
+		Assert.Same(((SpiderTrap)spider).hands.transform, caught.transform.parent);
+	}
+
+	[Fact]
+	public void TheSwampSlowsTheBugsInIt()
+	{
+		Trap swamp = lay("tr_boloto");
+		for (int i = 0; i < 200 && (bug() == null || bug().GetComponent<SlowEffect>() == null); ++i)
+		{
+			Frames.Run(1);
+		}
+		Frames.Run(1);
+		Unit slowed = bug();
+		Assert.Equal(slowed.charasteristics.baseStats.speed * 0.5f, slowed.charasteristics.stats.speed, 3);
+	}
 }
