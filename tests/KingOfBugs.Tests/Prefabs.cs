@@ -112,12 +112,28 @@ public static class Prefabs
 			{
 				var go = new GameObject(trap.type);
 				go.SetActive(false);
-				System.Type kind = trap.type == "tr_granata" ? typeof(GrenadeTrap) : trap.type == "tr_pauk" ? typeof(SpiderTrap) : trap.type == "tr_boloto" ? typeof(SwampTrap) : typeof(MineTrap);
+				System.Type kind = trap.type == "tr_granata" ? typeof(GrenadeTrap) : trap.type == "tr_pauk" ? typeof(SpiderTrap) : trap.type == "tr_boloto" ? typeof(SwampTrap) : trap.type == "tr_meteorit" ? typeof(MeteorStormTrap) : typeof(MineTrap);
 				Trap t = (Trap)go.AddComponent(kind);
 				t.soundsOnUse.Add(new AudioClip { name = "boom" });
 				if (t is SpiderTrap)
 				{
 					((SpiderTrap)t).hands = child(go, "hands");
+				}
+				if (t is MeteorStormTrap)
+				{
+					MeteorStormTrap storm = (MeteorStormTrap)t;
+					storm.radiusView = child(go, "radiusView");
+					storm.radiusView.AddComponent<SpriteRenderer>();
+					storm.radiusCollider = child(go, "radiusCollider");
+					var meteor = new GameObject("tr_meteor");
+					meteor.SetActive(false);
+					meteor.AddComponent<Meteor>().radius = 50;
+					area<ColliderTrigger>(meteor, "collider", 0.2f).collidingLayers = new[] { EllipseLayer.Units };
+					GameObject meteorView = child(meteor, "view");
+					meteorView.AddComponent<SpriteRenderer>();
+					meteorView.AddComponent<Animator>();
+					meteorView.AddComponent<TrapView>();
+					storm.meteorPrefabs.Add(register(meteor.transform, "test-prefabs/meteor" + storm.GetInstanceID()));
 				}
 				if (t is SwampTrap)
 				{
@@ -125,6 +141,7 @@ public static class Prefabs
 				}
 				ColliderTrigger sight = area<ColliderTrigger>(go, "collider", 0.2f);
 				sight.collidingLayers = new[] { EllipseLayer.Units };
+				sight.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f / 0.2f;
 				GameObject view = child(go, "view");
 				view.AddComponent<SpriteRenderer>();
 				view.AddComponent<Animator>();

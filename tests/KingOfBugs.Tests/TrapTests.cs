@@ -111,4 +111,14 @@ public class TrapTests : GameTest
 		Unit slowed = bug();
 		Assert.Equal(slowed.charasteristics.baseStats.speed * 0.5f, slowed.charasteristics.stats.speed, 3);
 	}
+
+	[Fact]
+	public void TheMeteorStormDropsMeteorsInsideItsRadius()
+	{
+		Trap storm = lay("tr_meteorit");
+		Frames.RunSeconds(3f);
+		Meteor[] meteors = Object.FindObjectsOfType<Meteor>();
+		Assert.True(meteors.Length > 1);
+		Assert.All(meteors, m => Assert.True(((Vector2)(m.transform.position - storm.transform.position)).magnitude <= 0.5f));
+	}
 }
