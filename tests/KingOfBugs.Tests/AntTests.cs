@@ -11,16 +11,6 @@ public class AntTests : GameTest
 		return GameObject.Find("TurretPlace1").GetComponent<TurretPlace>();
 	}
 
-	static void built()
-	{
-		Frames.RunSeconds(0.5f);
-		foreach (TurretConstruction c in Object.FindObjectsOfType<TurretConstruction>())
-		{
-			c.onAnimBuild();
-			c.onAnimComplete();
-		}
-		Frames.Run(1);
-	}
 
 	// The finger drags the ant; over the turret its surface's trigger fires, as the physics would.
 	static void dragAnt(int id, bool overTurret)
@@ -33,7 +23,7 @@ public class AntTests : GameTest
 			place().turret.getAntSurface().SendMessage("OnTriggerEnter", (Collider)null);
 		}
 		ant.gameObject.SendMessage("OnDragEnd");
-		built();
+		Battle.built();
 	}
 
 	[Fact]
@@ -42,7 +32,7 @@ public class AntTests : GameTest
 		Battle.enter(2);
 		Battle.next();
 		battle.buildTurret(place(), Resources.Load<GameObject>("turrets/A01_1"));
-		built();
+		Battle.built();
 		int gears = battle.gears;
 
 		dragAnt(0, true);
@@ -63,7 +53,7 @@ public class AntTests : GameTest
 		Battle.enter(2);
 		Battle.next();
 		battle.buildTurret(place(), Resources.Load<GameObject>("turrets/A01_1"));
-		built();
+		Battle.built();
 		Assert.True(battle.canActivateAnt(3));
 
 		dragAnt(3, true);

@@ -12,6 +12,17 @@ public static class Battle
 	public static LevelMap level;
 	public static BattleLoadingGUI loading;
 
+	// Each state is reached by the event of its name from anywhere; a finished state goes back to idle.
+	static Fsm globals(Fsm fsm)
+	{
+		foreach (FsmState state in fsm.States)
+		{
+			fsm.GlobalTransitions.Add(new FsmTransition { EventName = state.Name, ToState = state.Name });
+		}
+		fsm.GlobalTransitions.Add(new FsmTransition { EventName = "FINISHED", ToState = "Idle" });
+		return fsm;
+	}
+
 	// The bug's graph: idle (patrol) <-> MoveToPoint, UseSkill with its active skills, death.
 	public static Fsm bugGraph()
 	{
@@ -24,12 +35,7 @@ public static class Battle
 		fsm.AddState(new FsmState("UseSkill", new ActionUseSkill { target = target, skill = skill }));
 		fsm.AddState(new FsmState("MoveToTarget", new HeroMoveToTarget { target = target }));
 		fsm.AddState(new FsmState("Death", new HeroDeath()).On("Resurrect", "Idle"));
-		foreach (string e in new[] { "Idle", "MoveToPoint", "UseSkill", "MoveToTarget", "Death" })
-		{
-			fsm.GlobalTransitions.Add(new FsmTransition { EventName = e, ToState = e });
-		}
-		fsm.GlobalTransitions.Add(new FsmTransition { EventName = "FINISHED", ToState = "Idle" });
-		return fsm;
+		return globals(fsm);
 	}
 
 	// The king's graph: idle, UseSkill, MoveToTarget, Hitted, UseMagic and his death.
@@ -44,12 +50,7 @@ public static class Battle
 		fsm.AddState(new FsmState("Hitted", new KingHittedState()));
 		fsm.AddState(new FsmState("UseMagic", new KingUseMagicState()));
 		fsm.AddState(new FsmState("Death", new KingDeathState()).On("Resurrect", "Idle"));
-		foreach (string e in new[] { "Idle", "UseSkill", "MoveToTarget", "Hitted", "UseMagic", "Death" })
-		{
-			fsm.GlobalTransitions.Add(new FsmTransition { EventName = e, ToState = e });
-		}
-		fsm.GlobalTransitions.Add(new FsmTransition { EventName = "FINISHED", ToState = "Idle" });
-		return fsm;
+		return globals(fsm);
 	}
 
 	// A fence: it stands (idle) and hits what comes in melee.
@@ -61,12 +62,7 @@ public static class Battle
 		fsm.AddState(new FsmState("Idle", new KingIdleState { target = target }));
 		fsm.AddState(new FsmState("UseSkill", new ActionUseSkill { target = target, skill = skill }));
 		fsm.AddState(new FsmState("Death", new HeroDeath()).On("Resurrect", "Idle"));
-		foreach (string e in new[] { "Idle", "UseSkill", "Death" })
-		{
-			fsm.GlobalTransitions.Add(new FsmTransition { EventName = e, ToState = e });
-		}
-		fsm.GlobalTransitions.Add(new FsmTransition { EventName = "FINISHED", ToState = "Idle" });
-		return fsm;
+		return globals(fsm);
 	}
 
 	// The battle scene's GUI: BattleUI wired as its scene holds it, and the battle popups' GUIs.
@@ -285,6 +281,28 @@ public static class Battle
 		{
 			Frames.Run(1);
 		}
+	}
+
+	// The construction animation's events: the turret stands, the animation ends.
+	public static void built()
+	{
+		Frames.RunSeconds(0.5f);
+		foreach (TurretConstruction c in Object.FindObjectsOfType<TurretConstruction>())
+		{
+			c.onAnimBuild();
+			c.onAnimComplete();
+		}
+		Frames.Run(1);
+	}
+
+	// The level entered, its Next button pressed, its first wave started: the king of the battle.
+	public static King start(int levelId = 2)
+	{
+		enter(levelId);
+		next();
+		ui.startBattleButton.onClick();
+		Frames.Run(2);
+		return Object.FindObjectOfType<King>();
 	}
 
 	// The loading screen's Next button, once the battle's extra loading is done.

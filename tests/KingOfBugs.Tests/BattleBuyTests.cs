@@ -6,19 +6,11 @@ public class BattleBuyTests : GameTest
 {
 	BattleState battle { get { return States.State<BattleState>(); } }
 
-	static King startBattle()
-	{
-		Battle.enter(2);
-		Battle.next();
-		Battle.ui.startBattleButton.onClick();
-		Frames.Run(2);
-		return Object.FindObjectOfType<King>();
-	}
 
 	[Fact]
 	public void PotionHealsTheKingAndCastsHisMagicOnlyWhenPaid()
 	{
-		King king = startBattle();
+		King king = Battle.start();
 		king.makeDamage(50, Unit.DamageType.Type1, false, Unit.AttackerType.Monster, "bug");
 		int hp = king.charasteristics.hitPoints;
 		battle.onHPClick();
@@ -43,7 +35,7 @@ public class BattleBuyTests : GameTest
 	[Fact]
 	public void GearsBagAddsGearsAndIsRememberedForTheLevel()
 	{
-		startBattle();
+		Battle.start();
 		int gears = battle.gears;
 		battle.onGearsClick();
 		States.State<PBattleBuyState>().onBuyGearsClick();
@@ -56,7 +48,7 @@ public class BattleBuyTests : GameTest
 	[Fact]
 	public void BoughtAntCanBeActivatedAndCancelChangesNothing()
 	{
-		startBattle();
+		Battle.start();
 		Assert.False(battle.canActivateAnt(3));
 		battle.buyAnt();
 		States.State<PBattleBuyState>().onCloseWindow();
@@ -72,7 +64,7 @@ public class BattleBuyTests : GameTest
 	[Fact]
 	public void BeforeFailPotionRevivesTheKing()
 	{
-		King king = startBattle();
+		King king = Battle.start();
 		king.makeDamage(100000, Unit.DamageType.Type1, false, Unit.AttackerType.Monster, "bug");
 		Assert.Same(States.State<PBeforeFailState>(), States.Current);
 		Object.FindObjectOfType<BeforeFailWindow>().onBuyClick();

@@ -93,19 +93,11 @@ public class BattleTests : GameTest
 		Assert.Same(States.State<MapState>(), States.State<SimpleLoadingState>().stateToLoad);
 	}
 
-	static King startBattle()
-	{
-		Battle.enter(2);
-		Battle.next();
-		Battle.ui.startBattleButton.onClick();
-		Frames.Run(2);
-		return Object.FindObjectOfType<King>();
-	}
 
 	[Fact]
 	public void TheKingsDeathOffersAPotionThenLoses()
 	{
-		King king = startBattle();
+		King king = Battle.start();
 		Global.instance.losesCount = 1 + Global.instance.losesTier;
 		king.makeDamage(100000, Unit.DamageType.Type1, false, Unit.AttackerType.Monster, "bug");
 		Assert.Equal("Death", king.GetComponent<PlayMakerFSM>().Fsm.ActiveStateName);
@@ -125,7 +117,7 @@ public class BattleTests : GameTest
 	[Fact]
 	public void RestartFromTheLoseWindowReentersTheBattle()
 	{
-		King king = startBattle();
+		King king = Battle.start();
 		king.makeDamage(100000, Unit.DamageType.Type1, false, Unit.AttackerType.Monster, "bug");
 		States.State<PBeforeFailState>().onCloseClick();
 		Assert.Same(States.State<PBattleLoseState>(), States.Current);
@@ -138,7 +130,7 @@ public class BattleTests : GameTest
 	[Fact]
 	public void PauseStopsTimeAndSpeedUpDoublesIt()
 	{
-		startBattle();
+		Battle.start();
 		UIToggle speed = Battle.ui.speedupButton;
 		speed.onChange.Add(new EventDelegate(Battle.ui, "onSpeedUpClick"));
 		speed.value = true;

@@ -11,17 +11,6 @@ public class TurretTests : GameTest
 		return GameObject.Find("TurretPlace" + i).GetComponent<TurretPlace>();
 	}
 
-	// The construction animation's event: the turret stands.
-	static void built()
-	{
-		Frames.RunSeconds(0.5f);
-		foreach (TurretConstruction c in Object.FindObjectsOfType<TurretConstruction>())
-		{
-			c.onAnimBuild();
-			c.onAnimComplete();
-		}
-		Frames.Run(1);
-	}
 
 	[Fact]
 	public void BuildUpgradeAndSellThroughTheRadialMenus()
@@ -38,7 +27,7 @@ public class TurretTests : GameTest
 		Assert.Equal(gears, battle.gears);
 		Assert.NotNull(Object.FindObjectsOfType<Turret>().SingleOrDefault(t => t.isFake));
 		build.onB1Click();
-		built();
+		Battle.built();
 		Turret turret = place(1).turret;
 		Assert.Equal(Turret.Type.A01_1, turret.type);
 		Assert.True(turret.gameObject.activeSelf);
@@ -50,7 +39,7 @@ public class TurretTests : GameTest
 		Assert.True(upgrade.gameObject.activeSelf);
 		upgrade.onUpgradeClick();
 		upgrade.onUpgradeClick();
-		built();
+		Battle.built();
 		Assert.Equal(Turret.Type.B01_1, place(1).turret.type);
 		Assert.Equal(gears - 50 - 80, battle.gears);
 		Assert.True(turret == null);
@@ -59,7 +48,7 @@ public class TurretTests : GameTest
 		upgrade.onSellClick();
 		Assert.NotNull(place(1).turret);
 		upgrade.onSellClick();
-		built();
+		Battle.built();
 		Assert.Null(place(1).turret);
 		Assert.Equal(gears - 130 + Mathf.RoundToInt(0.7f * 130), battle.gears);
 	}
@@ -73,7 +62,7 @@ public class TurretTests : GameTest
 		Battle.ui.setTurretPlaceSelection(place(2));
 		Battle.ui.radialMenuBuild.onB1Click();
 		Battle.ui.radialMenuBuild.onB1Click();
-		built();
+		Battle.built();
 		Assert.Null(place(2).turret);
 		Assert.Equal(40, battle.gears);
 	}
@@ -82,7 +71,7 @@ public class TurretTests : GameTest
 	static Turret buildOn(TurretPlace place, GameObject prefab)
 	{
 		States.State<BattleState>().buildTurret(place, prefab);
-		built();
+		Battle.built();
 		return place.turret;
 	}
 
@@ -99,12 +88,9 @@ public class TurretTests : GameTest
 		}
 	}
 
-	[Fact]
-	public void TurretShootsTheBugInItsRange()
+	// The wave starts; the turret shoots (its clip's events) until the first bug is hit.
+	static Unit firstHit(Turret turret)
 	{
-		Battle.enter(2);
-		Battle.next();
-		Turret turret = buildOn(place(1), Resources.Load<GameObject>("turrets/A01_1"));
 		Battle.ui.startBattleButton.onClick();
 		Unit bug = null;
 		for (int i = 0; i < 300 && (bug == null || bug.charasteristics.hitPoints == bug.charasteristics.maxHitPoints); ++i)
@@ -113,6 +99,16 @@ public class TurretTests : GameTest
 			animate(turret);
 			bug = bug ?? Object.FindObjectsOfType<Unit>().FirstOrDefault(u => u.faction == "Monster");
 		}
+		return bug;
+	}
+
+	[Fact]
+	public void TurretShootsTheBugInItsRange()
+	{
+		Battle.enter(2);
+		Battle.next();
+		Turret turret = buildOn(place(1), Resources.Load<GameObject>("turrets/A01_1"));
+		Unit bug = firstHit(turret);
 		Assert.Equal(bug.charasteristics.maxHitPoints - turret.chars.singleDamage, bug.charasteristics.hitPoints);
 	}
 
@@ -220,14 +216,7 @@ public class TurretTests : GameTest
 		TurretCommon prefab = Prefabs.turret<TurretCommon>(Turret.Type.A01_1, 1, 50, 10, shell);
 		setup(prefab.shellPrefab.GetComponent<Bullet>());
 		Turret turret = buildOn(place(1), Prefabs.register(prefab, "test-prefabs/shell-turret"));
-		Battle.ui.startBattleButton.onClick();
-		Unit bug = null;
-		for (int i = 0; i < 300 && (bug == null || bug.charasteristics.hitPoints == bug.charasteristics.maxHitPoints); ++i)
-		{
-			Frames.Run(1);
-			animate(turret);
-			bug = bug ?? Object.FindObjectsOfType<Unit>().FirstOrDefault(u => u.faction == "Monster");
-		}
+		Unit bug = firstHit(turret);
 		Frames.Run(1);
 		return bug;
 	}
