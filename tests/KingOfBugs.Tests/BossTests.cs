@@ -68,4 +68,39 @@ public class BossTests : GameTest
 		Assert.Same(States.State<PBattleWinState>(), States.Current);
 		Assert.Equal(AchievementSave.AchievementState.Unlocked, Global.instance.playerManager.findAchievementSave("defeat_boss_1").state);
 	}
+
+	[Fact]
+	public void TheThirdBossWrecksTheNextDestroyableTurret()
+	{
+		Boss3 prefab = Battle.withGraph(Prefabs.unit<Boss3>("pers_boss_03", 1000, 10), Battle.bugGraph());
+		prefab.isBoss = true;
+		prefab.transform.Find("sightArea").GetComponent<ColliderTrigger>().collidingLayers = new[] { EllipseLayer.Units, EllipseLayer.Turrets };
+		prefab.gameObject.AddComponent<TowerDestroySkill>().cooldown = 0;
+		Prefabs.register(prefab, "bugs/pers_boss_03");
+		Battle.enter(2, 0, new[] { new[] { "pers_boss_03" } });
+		Battle.next();
+		TurretPlaceDestroyable place = Scene.make<TurretPlaceDestroyable>(null, "destroyable", p =>
+		{
+			p.stones.Add(new Sprite());
+			p.gameObject.AddComponent<PolygonCollider2D>();
+			p.turretInitPrefab = null;
+		});
+		place.transform.position = new Vector3(1.3f, -0.1f, 0);
+		place.turretCenter.position = place.transform.position;
+		States.State<BattleState>().buildTurret(place, Resources.Load<GameObject>("turrets/A01_1"));
+		Battle.built();
+		Assert.NotNull(place.turret);
+
+		Battle.ui.startBattleButton.onClick();
+		Boss3 boss = null;
+		for (int i = 0; i < 300 && (boss == null || state(boss) != "UseSkill"); ++i)
+		{
+			Frames.Run(1);
+			boss = boss ?? Object.FindObjectOfType<Boss3>();
+		}
+		Assert.Equal("UseSkill", state(boss));
+		boss.onAnimationEvent();
+		Battle.built();
+		Assert.Null(place.turret);
+	}
 }

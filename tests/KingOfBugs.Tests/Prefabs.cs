@@ -36,7 +36,7 @@ public static class Prefabs
 		EllipseTrigger trigger = area as EllipseTrigger;
 		if (trigger != null)
 		{
-			trigger.collidingLayers = new[] { EllipseLayer.Units, EllipseLayer.Turrets };
+			trigger.collidingLayers = new[] { EllipseLayer.Units };
 		}
 		return area;
 	}
@@ -82,7 +82,9 @@ public static class Prefabs
 		turretView.outerRadius = child(radius, "outer");
 		ColliderTrigger sight = area<ColliderTrigger>(go, "sightArea", 1f);
 		sight.collidingLayers = new[] { EllipseLayer.Units };
-		area<UnitCollider>(go, "collider", 0.1f).ellipseLayer = EllipseLayer.Turrets;
+		UnitCollider body = area<UnitCollider>(go, "collider", 0.1f);
+		body.ellipseLayer = EllipseLayer.Turrets;
+		body.tag = Factions.MONSTER;
 		DragDropAntSurface surface = child(go, "antSurface").AddComponent<DragDropAntSurface>();
 		surface.turret = turret;
 		surface.turretView = turretView;
