@@ -17,9 +17,7 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount { get { return Frames.frameCount; } }
 		public static float deltaTime { get { return Frames.inFixed ? fixedDeltaTime : _deltaTime; } }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 
 		internal static void advance(float dt)
 		{
@@ -120,12 +118,9 @@ namespace UnityEngine
 		// Forgets what was read, so the next call reads the file again (a new start of the player).
 		public static void Reload() { values = null; }
 		public static int GetInt(string key, int defaultValue) { string v; int i; return prefs.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : defaultValue; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static string GetString(string key, string defaultValue) { string v; return prefs.TryGetValue(key, out v) ? v : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static void SetInt(string key, int value) { prefs[key] = value.ToString(); }
 		public static void SetString(string key, string value) { prefs[key] = value ?? ""; }
-		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
 		public static void DeleteAll() { prefs.Clear(); Save(); }
 		public static void Save()
 		{
