@@ -78,4 +78,55 @@ public class SkillTests : GameTest
 		Assert.Null(bug.GetComponent<BoostUpEffect>());
 		Assert.Equal(speed, bug.charasteristics.stats.speed, 3);
 	}
+
+	static Unit fence()
+	{
+		return Object.FindObjectsOfType<Guardian>().Select(g => g.GetComponent<Unit>()).OrderByDescending(f => f.transform.position.y).First();
+	}
+
+	[Fact]
+	public void AnAuraBoostsTheAlliesInItWhileItHolds()
+	{
+		Unit leader = Battle.bug("pers_s_leader", 30, 5);
+		Object.DestroyImmediate(leader.GetComponent<MeleeAttackSkill>());
+		var aura = new GameObject("auraArea");
+		aura.transform.parent = leader.transform;
+		aura.transform.localScale = new Vector3(1, 2, 1);
+		aura.AddComponent<ColliderTrigger>().collidingLayers = new[] { EllipseLayer.Units };
+		leader.gameObject.AddComponent<UnitPassiveAuraSkill>().modifier = new UnitStats { speed = 2, singleDefence1 = 1, singleDefence2 = 1, singleDefence3 = 1 };
+		Battle.bug("pers_s_follower", 30, 5);
+		enter();
+		Unit follower = spawn("pers_s_follower", new Vector2(1.8f, 0));
+		float speed = follower.charasteristics.stats.speed;
+		Unit boss = spawn("pers_s_leader", new Vector2(1.85f, 0));
+		Frames.Run(2);
+		Assert.Equal(speed * 2, follower.charasteristics.stats.speed, 3);
+
+		boss.makeDamage(1000, Unit.DamageType.Type3, false);
+		boss.onAnimationEvent();
+		Frames.Run(2);
+		Assert.Equal(speed, follower.charasteristics.stats.speed, 3);
+	}
+
+	[Fact]
+	public void AKickerKicksAnAllyAheadOnThePath()
+	{
+		Unit kicker = Battle.bug("pers_s_kicker", 30, 5);
+		Object.DestroyImmediate(kicker.GetComponent<MeleeAttackSkill>());
+		kicker.gameObject.AddComponent<KickAlliesSkill>().cooldown = 0;
+		enter();
+		Vector2 at = (Vector2)fence().transform.position + new Vector2(0.05f, 0);
+		Unit ally = spawn("pers_s_b1", at + new Vector2(0.05f, 0));
+		Unit bug = spawn("pers_s_kicker", at);
+		untilState(bug, "UseSkill");
+		Vector3 before = ally.transform.position;
+		bug.onAnimationEvent();
+		Frames.Run(1);
+		Assert.NotNull(ally.GetComponent<KickEffect>());
+		Assert.True(ally.isStunned);
+		Frames.RunSeconds(2f);
+		Assert.Null(ally.GetComponent<KickEffect>());
+		Assert.False(ally.isStunned);
+		Assert.NotEqual(before, ally.transform.position);
+	}
 }
