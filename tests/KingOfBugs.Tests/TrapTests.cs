@@ -61,6 +61,7 @@ public class TrapTests : GameTest
 		TrapPlaceCollider place = button.dragDrop.GetComponentInChildren<TrapPlaceCollider>();
 		place.SendMessage("OnTriggerEnter2D", wall);
 		Assert.False(place.canBePlaced());
+		Assert.True(place.GetComponentInChildren<TrapPlaceArrow>().redArrow.gameObject.activeSelf);
 		button.dragDrop.gameObject.SendMessage("OnDragEnd");
 		Assert.DoesNotContain(Object.FindObjectsOfType<GrenadeTrap>(), t => !t.isFake);
 
