@@ -73,8 +73,9 @@ public static class States
             exit();
         }
 
-        bool otherScene = !string.IsNullOrEmpty(state.stateScene) && state.stateScene != Application.loadedLevelName;
-        if (!string.IsNullOrEmpty(state.stateScene) && (otherScene || reload) && (from == null || from.stateToLoad != state))
+        bool arriving = from != null && from.stateToLoad == state;
+        bool needsLoading = !string.IsNullOrEmpty(state.stateScene) && (reload || state.stateScene != Application.loadedLevelName);
+        if (needsLoading && !arriving)
         {
             LoadSceneState loader = state.needCustomLoading ? (LoadSceneState)State<BattleLoadingState>() : State<SimpleLoadingState>();
             loader.stateToLoad = state;
@@ -82,7 +83,7 @@ public static class States
             enter(loader);
             return;
         }
-        if (from == null || from.stateToLoad != state)
+        if (!arriving)
         {
             state.loader = null;
         }
