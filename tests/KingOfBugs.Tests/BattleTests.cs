@@ -178,4 +178,21 @@ public class BattleTests : GameTest
 		Assert.Same(battle, States.Current);
 		Assert.True(Battle.ui.startBattleButton.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void BugsSlowDownBeforeACorner()
+	{
+		Battle.enter(2);
+		Battle.next();
+		WavePath path = Object.FindObjectOfType<WavePath>();
+		Unit straight = Utils.spawnUnit(Resources.Load<GameObject>("bugs/pers_s_b1"), "Monster", new Vector2(1.8f, 0), path).GetComponent<Unit>();
+		Unit corner = Utils.spawnUnit(Resources.Load<GameObject>("bugs/pers_s_b1"), "Monster", new Vector2(1.02f, 0), path).GetComponent<Unit>();
+		foreach (Unit bug in new[] { straight, corner })
+		{
+			bug.GetComponent<Monster>().init(bug, path.baseTrack, bug.transform.position);
+		}
+		Frames.Run(1);
+		Assert.Equal(straight.charasteristics.speed, straight.charasteristics.stats.__movingSpeed);
+		Assert.True(corner.charasteristics.stats.__movingSpeed < corner.charasteristics.speed);
+	}
 }
