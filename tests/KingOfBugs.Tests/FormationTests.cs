@@ -75,4 +75,34 @@ public class FormationTests : GameTest
 		Assert.All(picks, p => Assert.Contains(p, new[] { "pers_s_weak,pers_s_weak", "pers_s_strong,pers_s_weak", "pers_s_strong,pers_s_strong" }));
 		Assert.Contains("pers_s_strong,pers_s_strong", picks);
 	}
+
+	[Fact]
+	public void SlavesFleeWhenTheirCommanderDies()
+	{
+		Unit slave = bug("pers_s_coward", 1, 5), commander = bug("pers_s_chief", 1, 5);
+		Object.DestroyImmediate(slave.GetComponent<MeleeAttackSkill>());
+		slave.gameObject.AddComponent<FrightFlightSkill>().cooldown = 0;
+		HutongGames.PlayMaker.Fsm graph = slave.GetComponent<PlayMakerFSM>().Fsm;
+		graph.AddState(new HutongGames.PlayMaker.FsmState("FlyToPoint", new HutongGames.PlayMaker.Actions.HeroFlyToPoint { targetPoint = graph.GetFsmVector2("targetPoint") }));
+		graph.GlobalTransitions.Add(new HutongGames.PlayMaker.FsmTransition { EventName = "FlyToPoint", ToState = "FlyToPoint" });
+		enter(1, spawn =>
+		{
+			spawn.formationPrefab = formation(true, false);
+			spawn.commanders = new[] { commander.gameObject };
+			spawn.slaves = new[] { slave.gameObject };
+			spawn._groupPower = 2;
+		});
+		Battle.ui.startBattleButton.onClick();
+		Frames.Run(1);
+		Unit[] bugs = Object.FindObjectsOfType<Unit>().Where(u => u.faction == "Monster").ToArray();
+		Unit chief = bugs.Single(b => b.name == "pers_s_chief"), coward = bugs.Single(b => b.name == "pers_s_coward");
+		Vector2 fence = Object.FindObjectsOfType<Guardian>().OrderByDescending(g => g.transform.position.y).First().transform.position;
+		Track track = Object.FindObjectOfType<WavePath>().baseTrack;
+		coward.GetComponent<Monster>().init(coward, track, fence + new Vector2(0.05f, 0));
+		Frames.Run(5);
+		Assert.Equal("Idle", coward.GetComponent<PlayMakerFSM>().Fsm.ActiveStateName);
+
+		chief.makeDamage(1000, Unit.DamageType.Type3, false);
+		Assert.Equal("FlyToPoint", coward.GetComponent<PlayMakerFSM>().Fsm.ActiveStateName);
+	}
 }
