@@ -37,23 +37,29 @@ public class FormationTests : GameTest
 		Battle.next();
 	}
 
-	[Fact]
-	public void SlavesKeepPaceWithTheirCommander()
+	// A formation of one commander and one slave (in the given order of positions) walks out with the first
+	// wave: the spawned commander and slave.
+	static Unit[] march(Unit commander, Unit slave, params bool[] commanderPositions)
 	{
-		Unit slave = bug("pers_s_slave", 1, 100), commander = bug("pers_s_boss", 1, 300);
 		enter(1, spawn =>
 		{
-			spawn.formationPrefab = formation(false, true);
+			spawn.formationPrefab = formation(commanderPositions);
 			spawn.commanders = new[] { commander.gameObject };
 			spawn.slaves = new[] { slave.gameObject };
 			spawn._groupPower = 2;
 		});
 		Battle.ui.startBattleButton.onClick();
 		Frames.Run(1);
-
 		Unit[] bugs = Object.FindObjectsOfType<Unit>().Where(u => u.faction == "Monster").ToArray();
-		Unit spawnedCommander = bugs.Single(b => b.name == "pers_s_boss");
-		Unit spawnedSlave = bugs.Single(b => b.name == "pers_s_slave");
+		return new[] { bugs.Single(b => b.name == commander.name), bugs.Single(b => b.name == slave.name) };
+	}
+
+	[Fact]
+	public void SlavesKeepPaceWithTheirCommander()
+	{
+		Unit slave = bug("pers_s_slave", 1, 100), commander = bug("pers_s_boss", 1, 300);
+		Unit[] pair = march(commander, slave, false, true);
+		Unit spawnedCommander = pair[0], spawnedSlave = pair[1];
 		Assert.Equal(spawnedCommander.charasteristics.stats.speed, spawnedSlave.charasteristics.stats.speed);
 		Assert.Equal(spawnedCommander.charasteristics.stats.speed, spawnedSlave.charasteristics.stats.__movingSpeed);
 	}
@@ -85,17 +91,8 @@ public class FormationTests : GameTest
 		HutongGames.PlayMaker.Fsm graph = slave.GetComponent<PlayMakerFSM>().Fsm;
 		graph.AddState(new HutongGames.PlayMaker.FsmState("FlyToPoint", new HutongGames.PlayMaker.Actions.HeroFlyToPoint { targetPoint = graph.GetFsmVector2("targetPoint") }));
 		graph.GlobalTransitions.Add(new HutongGames.PlayMaker.FsmTransition { EventName = "FlyToPoint", ToState = "FlyToPoint" });
-		enter(1, spawn =>
-		{
-			spawn.formationPrefab = formation(true, false);
-			spawn.commanders = new[] { commander.gameObject };
-			spawn.slaves = new[] { slave.gameObject };
-			spawn._groupPower = 2;
-		});
-		Battle.ui.startBattleButton.onClick();
-		Frames.Run(1);
-		Unit[] bugs = Object.FindObjectsOfType<Unit>().Where(u => u.faction == "Monster").ToArray();
-		Unit chief = bugs.Single(b => b.name == "pers_s_chief"), coward = bugs.Single(b => b.name == "pers_s_coward");
+		Unit[] pair = march(commander, slave, true, false);
+		Unit chief = pair[0], coward = pair[1];
 		Vector2 fence = Object.FindObjectsOfType<Guardian>().OrderByDescending(g => g.transform.position.y).First().transform.position;
 		Track track = Object.FindObjectOfType<WavePath>().baseTrack;
 		coward.GetComponent<Monster>().init(coward, track, fence + new Vector2(0.05f, 0));
