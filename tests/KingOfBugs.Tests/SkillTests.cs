@@ -124,9 +124,13 @@ public class SkillTests : GameTest
 		Frames.Run(1);
 		Assert.NotNull(ally.GetComponent<KickEffect>());
 		Assert.True(ally.isStunned);
-		Frames.RunSeconds(2f);
-		Assert.Null(ally.GetComponent<KickEffect>());
+		for (int i = 0; i < 120 && ally.GetComponent<KickEffect>() != null; ++i)
+		{
+			Frames.Run(1);
+		}
 		Assert.False(ally.isStunned);
-		Assert.NotEqual(before, ally.transform.position);
+		// Carried its kick's distance along the path (at most that far in a straight line), and no further.
+		float kick = BaseGameSettings.pixelsToUnits(100);
+		Assert.InRange(((Vector2)(ally.transform.position - before)).magnitude, 0.9f * kick, kick);
 	}
 }

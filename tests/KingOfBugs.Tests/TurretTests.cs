@@ -251,7 +251,12 @@ public class TurretTests : GameTest
 	{
 		Unit bug = shotWith(typeof(StunBullet), b => ((StunBullet)b).stakePrefab = Scene.prefab<UIWidget>("stake").gameObject);
 		Assert.True(bug.isStunned);
-		Frames.RunSeconds(1.5f);
+		Vector3 at = bug.transform.position;
+		Frames.RunSeconds(0.5f);
+		Assert.Equal(at, bug.transform.position);
+		Frames.RunSeconds(1f);
 		Assert.False(bug.isStunned);
+		Frames.Run(10);
+		Assert.NotEqual(at, bug.transform.position);
 	}
 }

@@ -9,7 +9,14 @@ namespace HutongGames.PlayMaker.Actions
 	// and the link from the unit's HP reaching 0 to its FSM's "Death" event.
 	public class UnitState : FsmStateAction
 	{
-		public bool isMovingState;
+		private bool _movingState;
+
+		// A stunned unit's action is not moving: it stands until the stun ends.
+		public bool isMovingState
+		{
+			get { return this._movingState && !this.unit.isStunned; }
+			set { this._movingState = value; }
+		}
 
 		protected Unit unit;
 
