@@ -119,7 +119,7 @@ public class SkillTests : GameTest
 		Unit ally = spawn("pers_s_b1", at + new Vector2(0.05f, 0));
 		Unit bug = spawn("pers_s_kicker", at);
 		untilState(bug, "UseSkill");
-		Vector3 before = ally.transform.position;
+		Vector3 to = ally.GetComponent<Monster>().prognoseMoveAlongPath(100f / 130f, 130);
 		bug.onAnimationEvent();
 		Frames.Run(1);
 		Assert.NotNull(ally.GetComponent<KickEffect>());
@@ -129,8 +129,7 @@ public class SkillTests : GameTest
 			Frames.Run(1);
 		}
 		Assert.False(ally.isStunned);
-		// Carried its kick's distance along the path (at most that far in a straight line), and no further.
-		float kick = BaseGameSettings.pixelsToUnits(100);
-		Assert.InRange(((Vector2)(ally.transform.position - before)).magnitude, 0.9f * kick, kick);
+		// Carried the kick's distance along the path, and no further.
+		Assert.True(((Vector2)(ally.transform.position - to)).magnitude < 0.01f);
 	}
 }
