@@ -70,37 +70,49 @@ public class BossTests : GameTest
 	}
 
 	[Fact]
-	public void TheThirdBossWrecksTheNextDestroyableTurret()
+	public void TheThirdBossWrecksTheDestroyableTurretsInOrderWithAFenceInSight()
 	{
 		Boss3 prefab = Battle.withGraph(Prefabs.unit<Boss3>("pers_boss_03", 1000, 10), Battle.bugGraph());
 		prefab.isBoss = true;
-		prefab.transform.Find("sightArea").GetComponent<ColliderTrigger>().collidingLayers = new[] { EllipseLayer.Units, EllipseLayer.Turrets };
+		// Its sight reaches over the whole level: the fences and the king too.
+		Transform sight = prefab.transform.Find("sightArea");
+		sight.localScale = new Vector3(4, 8, 1);
+		sight.GetComponent<ColliderTrigger>().collidingLayers = new[] { EllipseLayer.Units, EllipseLayer.Turrets };
 		prefab.gameObject.AddComponent<TowerDestroySkill>().cooldown = 0;
 		Prefabs.register(prefab, "bugs/pers_boss_03");
 		Battle.enter(2, 0, new[] { new[] { "pers_boss_03" } });
 		Battle.next();
-		TurretPlaceDestroyable place = Scene.make<TurretPlaceDestroyable>(null, "destroyable", p =>
+		var places = new TurretPlaceDestroyable[2];
+		for (int i = 0; i < places.Length; ++i)
 		{
-			p.stones.Add(new Sprite());
-			p.gameObject.AddComponent<PolygonCollider2D>();
-			p.turretInitPrefab = null;
-		});
-		place.transform.position = new Vector3(1.3f, -0.1f, 0);
-		place.turretCenter.position = place.transform.position;
-		States.State<BattleState>().buildTurret(place, Resources.Load<GameObject>("turrets/A01_1"));
+			places[i] = Scene.make<TurretPlaceDestroyable>(null, "destroyable" + i, p =>
+			{
+				p.stones.Add(new Sprite());
+				p.gameObject.AddComponent<PolygonCollider2D>();
+				p.turretInitPrefab = null;
+			});
+			places[i].index = i;
+			places[i].transform.position = new Vector3(0.7f + 0.6f * i, -0.1f, 0);
+			places[i].turretCenter.position = places[i].transform.position;
+			States.State<BattleState>().buildTurret(places[i], Resources.Load<GameObject>("turrets/A01_1"));
+		}
 		Battle.built();
-		Assert.NotNull(place.turret);
 
 		Battle.ui.startBattleButton.onClick();
 		Boss3 boss = null;
-		for (int i = 0; i < 300 && (boss == null || state(boss) != "UseSkill"); ++i)
+		for (int wrecked = 1; wrecked <= places.Length; ++wrecked)
 		{
-			Frames.Run(1);
-			boss = boss ?? Object.FindObjectOfType<Boss3>();
+			for (int i = 0; i < 300 && (boss == null || state(boss) != "UseSkill"); ++i)
+			{
+				Frames.Run(1);
+				boss = boss ?? Object.FindObjectOfType<Boss3>();
+			}
+			Assert.Equal("UseSkill", state(boss));
+			boss.onAnimationEvent();
+			Battle.built();
+			Assert.Null(places[wrecked - 1].turret);
+			Assert.Equal(places.Length - wrecked, places.Count(p => p.turret != null));
+			Frames.RunSeconds(0.5f);
 		}
-		Assert.Equal("UseSkill", state(boss));
-		boss.onAnimationEvent();
-		Battle.built();
-		Assert.Null(place.turret);
 	}
 }

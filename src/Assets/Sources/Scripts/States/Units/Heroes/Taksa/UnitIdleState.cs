@@ -3,14 +3,19 @@ using UnityEngine;
 
 namespace HutongGames.PlayMaker.Actions
 {
-	// Base of the idle actions: on entry it meets an enemy already in melee (and stays to fight it) or in
-	// sight, else it goes on to the next point of the unit's way (asked from its AI).
+	// Base of the idle actions: on entry, unless a skill has already switched the state, it meets an enemy
+	// already in melee (and stays to fight it) or in sight, else it goes on to the next point of the unit's way
+	// (asked from its AI).
 	public class UnitIdleState : UnitState
 	{
 		public FsmGameObject target;
 
 		protected void checkOnEnter()
 		{
+			if (this.Fsm.IsSwitchingState)
+			{
+				return;
+			}
 			GameObject enemy = this.unit.getRealEnemyInMelee(null, false);
 			if (enemy != null)
 			{
