@@ -384,15 +384,17 @@ public static class NGUITools
 }
 
 // A drag: Start remembers the parent; move shifts it; release puts it back on its parent. UICamera's drag
-// messages (OnDragStart, OnDrag, OnDragEnd) drive it; the finger's surface is the object under it, if any.
+// messages (OnDragStart, OnDrag, OnDragEnd) drive it, and reach it disabled too: a disabled item starts no drag.
+// The finger's surface is the object under it, if any.
 public class UIDragDropItem : MonoBehaviour
 {
 	protected Transform mParent;
 	public static GameObject hoveredSurface;
+	bool mDragging;
 
-	void OnDragStart() { OnDragDropStart(); }
-	void OnDrag(Vector2 delta) { OnDragDropMove(delta); }
-	void OnDragEnd() { OnDragDropRelease(hoveredSurface); }
+	void OnDragStart() { if (mDragging = enabled) OnDragDropStart(); }
+	void OnDrag(Vector2 delta) { if (mDragging) OnDragDropMove(delta); }
+	void OnDragEnd() { if (mDragging) { mDragging = false; OnDragDropRelease(hoveredSurface); } }
 
 	protected virtual void Start() { mParent = transform.parent; }
 	protected virtual void OnDragDropStart() { if (mParent == null) mParent = transform.parent; }

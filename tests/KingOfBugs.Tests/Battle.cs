@@ -88,6 +88,10 @@ public static class Battle
 				button.gameObject.AddComponent<TweenScale>().enabled = false;
 			}
 			b.startBattleButton.gameObject.SetActive(false);
+			foreach (TrapButton trap in new[] { b.trapButton0, b.trapButton1, b.trapButton2 })
+			{
+				trap.gameObject.AddComponent<TweenScale>().enabled = false;
+			}
 			b.turretConstructionAnim = Scene.prefab<TurretConstruction>("construction").gameObject;
 			BattleSFXManager fx = b.battleSFXManager;
 			GameObject text = Scene.prefab<HUDText>("hudText").gameObject;

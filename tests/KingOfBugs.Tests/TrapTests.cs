@@ -44,6 +44,17 @@ public class TrapTests : GameTest
 		mine.GetComponentInChildren<TrapView>().activatedEventHandler();
 		Assert.True(button.data.damage >= target.charasteristics.maxHitPoints);
 		Assert.True(target.isDead());
+
+		// While it cools down a second drag places nothing and counts no use; once it has, the mine goes again.
+		Frames.Run(1);
+		int mines = Object.FindObjectsOfType<MineTrap>().Count(t => !t.isFake);
+		drag(button, new Vector3(1.2f, 0, 0));
+		Assert.Equal(mines, Object.FindObjectsOfType<MineTrap>().Count(t => !t.isFake));
+		Assert.Equal(1, Global.instance.playerManager.findTrapSave("tr_mina").progress);
+		Frames.RunSeconds(button.data.cooldown);
+		drag(button, new Vector3(1.2f, 0, 0));
+		Assert.Equal(mines + 1, Object.FindObjectsOfType<MineTrap>().Count(t => !t.isFake));
+		Assert.Equal(2, Global.instance.playerManager.findTrapSave("tr_mina").progress);
 	}
 
 	[Fact]
