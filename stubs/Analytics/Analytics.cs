@@ -5,8 +5,8 @@ using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
-	public enum GAProgressionStatus { Undefined, Start, Complete, Fail }
-	public enum GAResourceFlowType { Undefined, Source, Sink }
+	public enum GAProgressionStatus { Start, Complete, Fail }
+	public enum GAResourceFlowType { Source, Sink }
 
 	namespace Setup
 	{

@@ -15,7 +15,6 @@ public class EventDelegate
 	public bool oneShot;
 	[NonSerialized] Callback callback;
 
-	public EventDelegate() { }
 	public EventDelegate(Callback call) { callback = call; }
 	public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
 
@@ -58,7 +57,7 @@ public class UIRect : MonoBehaviour
 
 public class UIWidget : UIRect
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { Top, Center, BottomLeft, Bottom, BottomRight }
 	public Color color = Color.white;
 	public Pivot pivot = Pivot.Center;
 	public int depth;
@@ -80,7 +79,6 @@ public class UIBasicSprite : UIWidget
 
 public class UISprite : UIBasicSprite
 {
-	public UIAtlas atlas;
 	public string spriteName = "";
 }
 
@@ -182,7 +180,6 @@ public class UIToggle : MonoBehaviour
 
 	void Start() { if (!mStarted) { mStarted = true; mValue = startsActive; } }
 	void Awake() { Start(); }
-	public void OnClick() { if (enabled) value = !value; }
 }
 
 public class UIProgressBar : MonoBehaviour
@@ -227,8 +224,6 @@ public abstract class UITweener : MonoBehaviour
 	float factor;
 	float delayLeft;
 	int direction = 1;
-
-	public float tweenFactor { get { return factor; } }
 
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }

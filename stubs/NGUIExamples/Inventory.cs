@@ -12,7 +12,7 @@ public class InvBaseItem
 
 public class InvGameItem
 {
-	public enum Quality { Broken, Cursed, Damaged, Worn, Sturdy, Polished, Improved, Crafted, Superior, Enchanted, Epic, Legendary }
+	public enum Quality { Sturdy }
 	public Quality quality = Quality.Sturdy;
 	public int itemLevel = 1;
 	public readonly int baseItemID;

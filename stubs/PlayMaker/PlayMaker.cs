@@ -51,7 +51,6 @@ namespace HutongGames.PlayMaker
 		public string Name;
 		public FsmStateAction[] Actions = new FsmStateAction[0];
 		public List<FsmTransition> Transitions = new List<FsmTransition>();
-		public FsmState() { }
 		public FsmState(string name, params FsmStateAction[] actions) { Name = name; Actions = actions; }
 		public FsmState On(string eventName, string toState) { Transitions.Add(new FsmTransition { EventName = eventName, ToState = toState }); return this; }
 		internal string target(string eventName) { return Transitions.Where(t => t.EventName == eventName).Select(t => t.ToState).FirstOrDefault(); }
@@ -62,7 +61,6 @@ namespace HutongGames.PlayMaker
 	{
 		public Fsm Fsm { get; internal set; }
 		public bool Finished { get; private set; }
-		public GameObject Owner { get { return Fsm.GameObject; } }
 		internal void reset() { Finished = false; }
 		public virtual void OnEnter() { }
 		public virtual void OnExit() { }

@@ -25,8 +25,8 @@ namespace Unibill
 	}
 }
 
-public enum UnibillState { SUCCESS, SUCCESS_WITH_ERRORS, CRITICAL_ERROR }
-public enum UnibillError { UNIBILLER_MISSING_CONFIG, BILLER_NOT_READY }
+public enum UnibillState { SUCCESS, CRITICAL_ERROR }
+public enum UnibillError { UNIBILLER_MISSING_CONFIG }
 
 public class PurchasableItem
 {

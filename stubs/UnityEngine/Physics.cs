@@ -12,7 +12,6 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public Vector2 offset;
-		public bool isTrigger;
 		protected Vector2 local(Vector2 world)
 		{
 			Vector3 l = Quaternion.Inverse(transform.rotation) * ((Vector3)world - transform.position);
@@ -67,7 +66,6 @@ namespace UnityEngine
 	{
 		public Collider2D collider;
 		public Vector2 point;
-		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
 	public static class Physics2D
@@ -77,7 +75,6 @@ namespace UnityEngine
 			return Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled);
 		}
 		public static Collider2D[] OverlapPointAll(Vector2 point) { return all().Where(c => c.OverlapPoint(point)).ToArray(); }
-		public static Collider2D OverlapPoint(Vector2 point) { return OverlapPointAll(point).FirstOrDefault(); }
 		// Casts along the direction in steps and returns the first collider of the layers in the mask that it meets.
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{

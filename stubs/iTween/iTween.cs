@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeInOutExpo }
+	public enum EaseType { easeInOutExpo }
 
 	Hashtable args;
 	bool isValue;

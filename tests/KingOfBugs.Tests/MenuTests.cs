@@ -130,8 +130,8 @@ public class MenuTests : GameTest
 		MusicSlot slot = Scene.make<MusicSlot>();
 		slot.musicPath = "menu";
 		Frames.Run(1);
-		Assert.True(sound.music.isPlaying);
-		Assert.Equal("menu", sound.music.clip.name);
+		AudioSource music = sound.GetComponents<AudioSource>().First(s => s.clip != null && s.clip.name == "menu");
+		Assert.True(music.isPlaying);
 
 		AudioClip clip = Resources.Load("music/battle_sprites/alarm", typeof(AudioClip)) as AudioClip;
 		sound.playSoundOnChannel(10, clip, true);
@@ -142,10 +142,10 @@ public class MenuTests : GameTest
 		Assert.False(sound.getChannel(10).isPlaying);
 
 		sound.musicVolume = 0.3f;
-		Assert.Equal(0.3f, sound.music.volume);
+		Assert.Equal(0.3f, music.volume);
 		Object.Destroy(slot.gameObject);
 		Frames.Run(1);
-		Assert.False(sound.music.isPlaying);
+		Assert.False(music.isPlaying);
 	}
 
 	[Fact]

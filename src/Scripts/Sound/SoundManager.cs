@@ -54,11 +54,6 @@ public class SoundManager : MonoBehaviour
         set { _muteMusic = value; apply(); }
     }
 
-    public AudioSource music
-    {
-        get { return _music; }
-    }
-
     public void saveSettings()
     {
         PlayerPrefs.SetInt(PREFS_SOUND, Mathf.RoundToInt(_soundVolume * 100));
@@ -72,7 +67,7 @@ public class SoundManager : MonoBehaviour
     {
         if (clip != null && !_muteSound)
         {
-            _sounds.PlayOneShot(clip, _soundVolume);
+            _sounds.PlayOneShot(clip);
         }
     }
 

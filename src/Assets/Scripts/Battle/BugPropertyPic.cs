@@ -3,13 +3,5 @@
 public enum BugPropertyPic
 {
     None,
-    unknown,
-    armor,
-    fast,
-    flying,
-    boss,
-    splash,
-    slow,
-    stun,
-    poison
+    unknown
 }

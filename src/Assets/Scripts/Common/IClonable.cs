@@ -1,4 +1,4 @@
 public interface IClonable
 {
-    IClonable clone();
+	IClonable clone();
 }
