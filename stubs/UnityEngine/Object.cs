@@ -320,12 +320,14 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName)
 		{
 			MethodInfo m = Lifecycle.find(GetType(), methodName);
-			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType) || m.GetParameters().Length > 0)
+			if (m == null || m.GetParameters().Length > 0)
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
+			// A method that is no coroutine runs once, and no coroutine starts.
+			IEnumerator routine = m.Invoke(this, null) as IEnumerator;
+			return routine != null ? StartCoroutine(routine) : null;
 		}
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; coroutines.Clear(); }
 		public void StopCoroutine(Coroutine co) { if (co != null) { co.done = true; coroutines.Remove(co); } }

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using Newtonsoft.Json.Linq;
 
-// The localisation table (Resources "Localization": the texts by key, for each language).
+// The localisation table (Resources "Localization": the texts by key, EN and, for each other language, the
+// texts that differ).
 // A key without a text is its own text.
 public class LocDB
 {
@@ -32,10 +33,13 @@ public class LocDB
             return;
         }
         JObject languages = JObject.Parse(table.text);
-        JObject texts = (languages[curLangID] ?? languages["EN"]) as JObject;
-        foreach (var p in texts.Properties())
+        // The EN texts, and the current language's texts over them.
+        foreach (string lang in new[] { "EN", curLangID })
         {
-            _texts[p.Name] = (string)p.Value;
+            foreach (var p in ((JObject)languages[lang]).Properties())
+            {
+                _texts[p.Name] = (string)p.Value;
+            }
         }
     }
 

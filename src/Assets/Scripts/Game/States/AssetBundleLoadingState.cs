@@ -103,7 +103,7 @@ public class AssetBundleLoadingState : BaseState
 		Global.instance.resourcesCache.clear();
 		gui.hideErrorMessage();
 		StopAllCoroutines();
-		loadBundles();
+		StartCoroutine("loadBundles");
 	}
 	
 	public override void OnExit()
