@@ -46,5 +46,7 @@ public class ProfileTests : GameTest
 		PlayerManager fresh = restart();
 		Assert.Equal(0, fresh.antMercenariesCount);
 		Assert.Equal("king_sword_A", fresh.getUsedSwordSkill());
+		Assert.Equal(new[] { "tr_mina", "tr_granata", null }, fresh.getTrapsInventory().ConvertAll(t => t == null ? null : t.type));
+		Assert.False(fresh.findLevelSave(1).isHidden);
 	}
 }

@@ -20,13 +20,19 @@ public class TrapTests : GameTest
 		button.dragDrop.gameObject.SendMessage("OnDragEnd");
 	}
 
-	[Fact]
-	public void AMinePlacedOnThePathBlowsUpUnderTheBug()
+	// The battle with the trap prefabs entered up to its Next button: the trap button of the profile's slot.
+	static TrapButton enter(int slot)
 	{
 		Prefabs.traps();
 		Battle.enter(2);
 		Battle.next();
-		TrapButton button = Battle.ui.trapButton0;
+		return new[] { Battle.ui.trapButton0, Battle.ui.trapButton1, Battle.ui.trapButton2 }[slot];
+	}
+
+	[Fact]
+	public void AMinePlacedOnThePathBlowsUpUnderTheBug()
+	{
+		TrapButton button = enter(0);
 		Assert.Equal("tr_mina_lvl1", button.data.type);
 		Battle.ui.startBattleButton.onClick();
 
@@ -60,10 +66,7 @@ public class TrapTests : GameTest
 	[Fact]
 	public void AGrenadeCannotGoOnTheWall()
 	{
-		Prefabs.traps();
-		Battle.enter(2);
-		Battle.next();
-		TrapButton button = Battle.ui.trapButton1;
+		TrapButton button = enter(1);
 		Assert.Equal("tr_granata_lvl1", button.data.type);
 		BoxCollider2D wall = Battle.level.trapsWall.gameObject.AddComponent<BoxCollider2D>();
 		battle.trapsWall.colliders = new Collider2D[] { wall };
@@ -88,12 +91,10 @@ public class TrapTests : GameTest
 	// The trap of the profile's third slot, laid on the path in front of the wave's bug.
 	static Trap lay(string type)
 	{
-		Prefabs.traps();
 		Global.instance.playerManager.unlockTrap(type);
-		Battle.enter(2);
-		Battle.next();
+		TrapButton button = enter(2);
 		Battle.ui.startBattleButton.onClick();
-		drag(Battle.ui.trapButton2, new Vector3(1.2f, 0, 0));
+		drag(button, new Vector3(1.2f, 0, 0));
 		return Object.FindObjectsOfType<Trap>().Single(t => !t.isFake);
 	}
 

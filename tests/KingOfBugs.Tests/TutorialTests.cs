@@ -4,8 +4,6 @@ using Xunit;
 
 public class TutorialTests : GameTest
 {
-	TutorialSave tutorial = null;
-
 	static string[] hints(TutorialManager manager)
 	{
 		return manager.tutorialPanel.GetComponentsInChildren<TutorialHint>().Select(h => h.text.text).ToArray();
