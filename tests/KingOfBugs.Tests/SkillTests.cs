@@ -113,13 +113,14 @@ public class SkillTests : GameTest
 	{
 		Unit kicker = Battle.bug("pers_s_kicker", 30, 5);
 		Object.DestroyImmediate(kicker.GetComponent<MeleeAttackSkill>());
-		kicker.gameObject.AddComponent<KickAlliesSkill>().cooldown = 0;
+		KickAlliesSkill kick = kicker.gameObject.AddComponent<KickAlliesSkill>();
+		kick.cooldown = 0;
 		enter();
 		Vector2 at = (Vector2)fence().transform.position + new Vector2(0.05f, 0);
 		Unit ally = spawn("pers_s_b1", at + new Vector2(0.05f, 0));
 		Unit bug = spawn("pers_s_kicker", at);
 		untilState(bug, "UseSkill");
-		Vector3 to = ally.GetComponent<Monster>().prognoseMoveAlongPath(100f / 130f, 130);
+		Vector3 to = ally.GetComponent<Monster>().prognoseMoveAlongPath((float)kick.flyDistance / kick.flySpeed, kick.flySpeed);
 		bug.onAnimationEvent();
 		Frames.Run(1);
 		Assert.NotNull(ally.GetComponent<KickEffect>());
