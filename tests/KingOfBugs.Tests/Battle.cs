@@ -141,7 +141,7 @@ public static class Battle
 			b.newBagInfo.iconPrefab = Scene.prefab<NewBugIcon>("newBug").gameObject;
 			b.newBagInfo.iconsGrid.gameObject.AddComponent<UIGrid>();
 		});
-		Scene.make<PuaseGUI>();
+		Scene.make<PauseGUI>();
 		Scene.make<BattleBuyGUI>(null, "BattleBuyGUI", g =>
 		{
 			BuyConsumablesWindow w = g.buyWindow;
@@ -167,7 +167,7 @@ public static class Battle
 
 	// The level: its settings (one path of three checkpoints, one wave of the given bugs on it), its map (king
 	// and fence places, turret places), the king, fence and bug prefabs.
-	public static LevelMap makeLevel(string[][] waves, System.Action<GameObject> more = null)
+	public static LevelMap makeLevel(string[][] waves, System.Action<GameObject> more = null, int fences = 2)
 	{
 		Prefabs.kingAndFences();
 		foreach (King king in kings())
@@ -228,7 +228,7 @@ public static class Battle
 		{
 			map.tag = "LevelMap";
 			map.kingPlace.transform.position = new Vector3(-0.5f, 0.5f, 0);
-			for (int i = 0; i < 2; ++i)
+			for (int i = 0; i < fences; ++i)
 			{
 				map.fencePlaces.Add(Scene.make<FencePlace>(map.gameObject, "fencePlace" + i));
 				map.fencePlaces[i].transform.position = new Vector3(0.3f, 0.3f - 0.6f * i, 0);
@@ -261,7 +261,7 @@ public static class Battle
 
 	// Enters the battle of the level as the game does: the battle loading screen, the battle scene and the level
 	// loaded behind it, BattleState entered, then the loading screen's Next button.
-	public static void enter(int levelId, int difficulty = 0, string[][] waves = null, System.Action<GameObject> more = null)
+	public static void enter(int levelId, int difficulty = 0, string[][] waves = null, System.Action<GameObject> more = null, int fences = 2)
 	{
 		BattleState state = States.State<BattleState>();
 		state.levelToLoad = levelId;
@@ -278,7 +278,7 @@ public static class Battle
 		Frames.SceneContents["battle"] = () =>
 		{
 			makeUI();
-			makeLevel(waves ?? new[] { new[] { "pers_s_b1" }, new[] { "pers_s_b1" } }, more);
+			makeLevel(waves ?? new[] { new[] { "pers_s_b1" }, new[] { "pers_s_b1" } }, more, fences);
 		};
 		States.Change<BattleState>();
 		for (int i = 0; i < 60 && States.Current != state; ++i)

@@ -93,6 +93,15 @@ public class BattleTests : GameTest
 		Assert.Same(States.State<MapState>(), States.State<SimpleLoadingState>().stateToLoad);
 	}
 
+	[Fact]
+	public void ALevelWithoutFencesKeepsThreeStarsThroughALightHit()
+	{
+		Battle.enter(4, 0, null, null, 0);
+		Battle.next();
+		Object.FindObjectOfType<King>().makeDamage(1, Unit.DamageType.Type1, false, Unit.AttackerType.Monster, "bug");
+		Assert.Equal(3, battle.stars);
+	}
+
 
 	[Fact]
 	public void TheKingsDeathOffersAPotionThenLoses()

@@ -78,7 +78,8 @@ public class BossTests : GameTest
 		Transform sight = prefab.transform.Find("sightArea");
 		sight.localScale = new Vector3(4, 8, 1);
 		sight.GetComponent<ColliderTrigger>().collidingLayers = new[] { EllipseLayer.Units, EllipseLayer.Turrets };
-		prefab.gameObject.AddComponent<TowerDestroySkill>().cooldown = 0;
+		// It sees the next turret while its skill cools down, and wrecks it once the skill is ready.
+		prefab.gameObject.AddComponent<TowerDestroySkill>().cooldown = 2;
 		Prefabs.register(prefab, "bugs/pers_boss_03");
 		Battle.enter(2, 0, new[] { new[] { "pers_boss_03" } });
 		Battle.next();

@@ -133,4 +133,24 @@ public class SkillTests : GameTest
 		// Carried the kick's distance along the path, and no further.
 		Assert.True(((Vector2)(ally.transform.position - to)).magnitude < 0.01f);
 	}
+
+	[Fact]
+	public void AKickUpAClimbTakesTheClimbsSlowerPace()
+	{
+		Battle.bug("pers_s_kicked", 30, 5);
+		Battle.enter(2, 0, null, settings => settings.transform.Find("path1/track").GetComponent<EdgeCollider2D>().points = new[] { new Vector2(2, 0), new Vector2(1, 0), new Vector2(1, 0.31f), new Vector2(0, 0.31f) });
+		Battle.next();
+		WavePath path = Object.FindObjectOfType<WavePath>();
+		Unit ally = Utils.spawnUnit(Resources.Load<GameObject>("bugs/pers_s_kicked"), "Monster", new Vector2(1, 0.05f), path).GetComponent<Unit>();
+		ally.GetComponent<Monster>().init(ally, path.baseTrack, ally.transform.position);
+		// At 128 px/s a bug crosses 0.26 a second and climbs at half that: 2 s up the last 0.26 of the climb, then 1 s along the top.
+		KickEffect kick = ally.gameObject.AddComponent<KickEffect>();
+		kick.distance = 384;
+		kick.speed = 128;
+		for (int i = 0; i < 300 && ally.GetComponent<KickEffect>() != null; ++i)
+		{
+			Frames.Run(1);
+		}
+		Assert.True(((Vector2)ally.transform.position - new Vector2(0.74f, 0.31f)).magnitude < 0.01f);
+	}
 }

@@ -127,6 +127,9 @@ public class UnitTests : GameTest
 			Frames.Run(1);
 		}
 		Assert.Equal("MoveToTarget", state(king));
+		// The king's melee skill listened to the bug's attack slots, not to his own.
+		System.Delegate slots = king.ai.onEmptyAttackSlot;
+		Assert.DoesNotContain(king.GetComponent<MeleeAttackSkill>(), (slots == null ? new System.Delegate[0] : slots.GetInvocationList()).Select(d => d.Target));
 	}
 
 	[Fact]

@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class PPauseState : BaseState 
 {
-	public PuaseGUI gui;
+	public PauseGUI gui;
 
 
 	public override void OnEnter ()
 	{
 		base.OnEnter ();
-		gui = GameObject.FindObjectOfType<PuaseGUI>();
+		gui = GameObject.FindObjectOfType<PauseGUI>();
 		gui.show();
 	}
 

@@ -83,7 +83,7 @@ public static class BaseGameSettings
         float multi = Mathf.Sqrt(cos * cos + 0.25f * sin * sin);
         float distance = pixelsToUnits((int)speed);
 
-        return (multi * fromTo.magnitude) / distance;
+        return fromTo.magnitude / (multi * distance);
     }
 
     public static Vector2 prognoseUnitMoveAlongPath(Vector2 from, Track track, int checkpoint, float time, float speed)

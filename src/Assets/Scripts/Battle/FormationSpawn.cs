@@ -161,6 +161,7 @@ public class FormationSpawn : EnemySpawn
                 if (pos.isCommander)
                 {
                     pos.prefabForSpawn = this.enemyPrefab;
+                    pos.isActive = this.enemyPrefab != null;
                     bugIndex++;
                 }
                 else
@@ -216,6 +217,8 @@ public class FormationSpawn : EnemySpawn
         if (_cachedUnits.ContainsKey(randomValue))
         {
             Debug.LogError("Formation Spawn " + name + " already contains cached unit: delay=" + pos.delay + ", track=" + pos.trackId);
+            Destroy(monster);
+            pos.isActive = false;
         }
         else
         {
@@ -348,7 +351,8 @@ public class FormationSpawn : EnemySpawn
     void findAllVariantsRecursive(float powerToSpend, List<List<WaveMonstersSet>> variants)
     {
         int currentIndex = 0;
-       findVariationsRecursive(powerToSpend, currentIndex, 0, variants, new List<WaveMonstersSet>());
+        if (_monstersForSpawn.Count > 0)
+            findVariationsRecursive(powerToSpend, currentIndex, 0, variants, new List<WaveMonstersSet>());
     }
 
     int findVariationsRecursive(float powerToSpend, int index, int totalUnits)
@@ -444,6 +448,11 @@ public class FormationSpawn : EnemySpawn
     {
         int unitsCount = 0;
         UnitCharacteristics currentUnit = _monstersForSpawn[index];
+        if (currentUnit.power == 0)
+        {
+            Debug.LogError("Invalid unit power : " + currentUnit.name);
+            return;
+        }
         //if it's the last one
         if (index == _monstersForSpawn.Count - 1)
         {

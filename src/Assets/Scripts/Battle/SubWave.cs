@@ -103,6 +103,7 @@ public class SubWave : MonoBehaviour {
 
             }
         }
+        updateKilled();
     }
 
     void onMonsterDestroyed(GameObject m)

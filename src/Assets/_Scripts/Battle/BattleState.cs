@@ -334,7 +334,7 @@ public class BattleState : BattleBaseState {
             int stars1 = 3;
             int stars2 = 3;
 
-            if (maxFences != 1 && killedFences >= UnityEngine.Mathf.CeilToInt(maxFences/2F))
+            if (maxFences > 1 && killedFences >= UnityEngine.Mathf.CeilToInt(maxFences/2F))
                 stars1 = 2;
 
             float healthPercent = (float)king.charasteristics.hitPoints / (float)king.charasteristics.maxHitPoints;

@@ -83,6 +83,7 @@ public class MeleeAttackSkill : UnitActiveSkill
 		}
 		unit.onSkillPrepared -= onSkillPrepared;
 		unit.onEnemyInSight -= onEnemyInSight;
+		unit.onEnemyOutSight -= onEnemyOutSight;
 		unit.onEnemyInMelee -= onEnemyInMelee;
 	}
 
@@ -109,7 +110,7 @@ public class MeleeAttackSkill : UnitActiveSkill
 	
 	void onEnemyInSight (GameObject enemy)
 	{
-		unit.ai.onEmptyAttackSlot += onEnemyEmptyAttackSlot;
+		enemy.GetComponent<Unit>().ai.onEmptyAttackSlot += onEnemyEmptyAttackSlot;
 		if (fsm.IsSwitchingState)
 		{
 			return;

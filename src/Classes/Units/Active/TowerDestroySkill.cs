@@ -78,7 +78,7 @@ public class TowerDestroySkill : UnitActiveSkill
 				{
 					Turret turret = t.GetComponent<Turret>();
 					TurretPlaceDestroyable tp = turret.getTurretPlace() as TurretPlaceDestroyable;
-					if(tp.index == nextDestroyable.index)
+					if(tp.index == nextDestroyable.index && isReady(this))
 					{
 						destroyTurret(t);
 						lastDestroyedID = tp.index;

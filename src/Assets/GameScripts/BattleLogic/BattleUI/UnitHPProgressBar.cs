@@ -17,6 +17,7 @@ public class UnitHPProgressBar : UnitProgressBar
         if (_unit != null)
         {
             _unit.charasteristics.onChangeHitPoints -= onChangeHP;
+            base.OnDestroy();
         }
     }
 

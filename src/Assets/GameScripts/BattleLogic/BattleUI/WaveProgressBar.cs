@@ -46,7 +46,7 @@ public class WaveProgressBar : MonoBehaviour
 
     private void createNotches()
     {
-        float step = track.width / waveCount;
+        float step = (float)track.width / waveCount;
 
         for (int i = 1; i < waveCount; i++)
         {

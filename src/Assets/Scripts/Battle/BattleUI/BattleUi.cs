@@ -344,6 +344,7 @@ public class BattleUI : MonoBehaviour
 		if (state.isActiveAnt(3))
 		{
 			antPotion.SetActive(true);
+			buyAntButton.SetActive(false);
 			if (state.isAntFree(3))
 				antInInventoryButton.setAnt(3);
 			else

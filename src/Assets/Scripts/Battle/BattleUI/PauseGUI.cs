@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class PuaseGUI : MonoBehaviour {
+public class PauseGUI : MonoBehaviour {
 
     public GameObject pausePanel;
     public BattleDialog settingsWindow;

@@ -37,7 +37,7 @@ public class Monster : AIController
     override public void copyFrom(AIController ai)
     {
         Monster  destination = ai as Monster;
-        destination.init( destination._unit, destination._track, destination.transform.position );
+        init( GetComponent<Unit>(), destination._track, destination.transform.position );
     }
 
     public void attachToNearestCheckpoint()

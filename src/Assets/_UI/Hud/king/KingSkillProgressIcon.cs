@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class KingSkillprogressIcon : MonoBehaviour
+public class KingSkillProgressIcon : MonoBehaviour
 {
     public UISprite icon;
     public GameObject useSign;
