@@ -79,13 +79,21 @@ public class TrapTests : GameTest
 		button.dragDrop.gameObject.SendMessage("OnDragEnd");
 		Assert.DoesNotContain(Object.FindObjectsOfType<GrenadeTrap>(), t => !t.isFake);
 
+		// Free ground, no wall touched: it goes down.
+		button.dragDrop.gameObject.SendMessage("OnDragStart");
+		Assert.True(button.dragDrop.GetComponentsInChildren<TrapPlaceCollider>().Last().canBePlaced());
+		button.dragDrop.gameObject.SendMessage("OnDragEnd");
+		Assert.Single(Object.FindObjectsOfType<GrenadeTrap>(), t => !t.isFake);
+
+		Battle.ui.startBattleButton.onClick();
+		Frames.RunSeconds(button.data.cooldown);
 		button.dragDrop.gameObject.SendMessage("OnDragStart");
 		place = button.dragDrop.GetComponentsInChildren<TrapPlaceCollider>().Last();
 		place.SendMessage("OnTriggerEnter2D", wall);
 		place.SendMessage("OnTriggerExit2D", wall);
 		Assert.True(place.canBePlaced());
 		button.dragDrop.gameObject.SendMessage("OnDragEnd");
-		Assert.Single(Object.FindObjectsOfType<GrenadeTrap>(), t => !t.isFake);
+		Assert.Equal(2, Object.FindObjectsOfType<GrenadeTrap>().Count(t => !t.isFake));
 	}
 
 	// The trap of the profile's third slot, laid on the path in front of the wave's bug.

@@ -164,12 +164,15 @@ public class TurretTests : GameTest
 		}
 		Turret turret = buildOn(place(1), Prefabs.register(prefab, "turrets/C03_1"));
 		Unit[] bugs = walkerAndFlyer(new Vector2(1.4f, -0.1f), new Vector2(1.6f, -0.1f));
+		// A walker alone in the left gun's sector: the flyer that gun cannot reach does not hold its fire.
+		Utils.spawnUnit(Resources.Load<GameObject>("bugs/pers_s_walker"), "Monster", new Vector2(0.6f, -0.15f), Object.FindObjectOfType<WavePath>());
 
 		TurretC03GunView right = ((TurretC03)turret).guns[Turret.FacingDirection.R];
 		for (int i = 0; i < 60 && right.GetComponent<Animator>().lastTrigger != "Attack"; ++i)
 		{
 			Frames.Run(1);
 		}
+		Assert.Equal("Attack", ((TurretC03)turret).guns[Turret.FacingDirection.L].GetComponent<Animator>().lastTrigger);
 		right.shotFiredEventHandler();
 		Frames.RunSeconds(2f);
 		Assert.Equal(bugs[0].charasteristics.maxHitPoints, bugs[0].charasteristics.hitPoints);
@@ -204,6 +207,55 @@ public class TurretTests : GameTest
 		Assert.NotNull(Object.FindObjectOfType<SlowingPuddle>());
 		Frames.Run(3);
 		Assert.NotNull(Object.FindObjectsOfType<Unit>().Single(u => u.faction == "Monster").GetComponent<SlowEffect>());
+	}
+
+	// A puddle put down where a puddle shell burst, for the turrets' faction, ignoring flyers or not.
+	static T puddleAt<T>(Vector2 at, bool affectFlying, float livingTime, System.Action<T> setup) where T : TurretPuddle
+	{
+		T prefab = Scene.prefab<T>("puddle", p =>
+		{
+			setup(p);
+			p.affectFlying = affectFlying;
+			p.livingTime = livingTime;
+			p.radius = 200;
+			var area = new GameObject("collider");
+			area.transform.parent = p.transform;
+			area.AddComponent<ColliderTrigger>().collidingLayers = new[] { EllipseLayer.Units };
+		});
+		GameObject go = Object.Instantiate(prefab.gameObject);
+		go.transform.position = at;
+		T puddle = go.GetComponent<T>();
+		puddle.init("Hero");
+		return puddle;
+	}
+
+	[Fact]
+	public void APuddleOrShamanReleasesOnlyTheEffectsItGave()
+	{
+		Battle.enter(2);
+		Battle.next();
+		Unit[] bugs = walkerAndFlyer(new Vector2(1.2f, -0.1f), new Vector2(1.3f, -0.1f));
+		puddleAt<SlowingPuddle>(bugs[1].transform.position, true, 100, p => p.modifier = halfSpeed());
+		Frames.Run(2);
+		Assert.NotNull(bugs[1].GetComponent<SlowEffect>());
+
+		// A swamp and a burning puddle that ignore flyers dry up: the walker stops burning, the flyer stays slowed.
+		puddleAt<SlowingPuddle>(new Vector2(1.25f, -0.1f), false, 0.5f, p => p.modifier = halfSpeed());
+		puddleAt<DamagingPuddle>(new Vector2(1.25f, -0.1f), false, 0.5f, p => p.modifier = halfSpeed());
+		Frames.Run(2);
+		Assert.NotNull(bugs[0].GetComponent<DOTEffect>());
+		Frames.RunSeconds(1f);
+		Assert.Null(bugs[0].GetComponent<DOTEffect>());
+		Assert.NotNull(bugs[1].GetComponent<SlowEffect>());
+
+		// So does a shaman that ignores flyers when it is torn down.
+		TurretShaman shaman = Prefabs.turret<TurretShaman>(Turret.Type.A03_1, 1, 60, 0);
+		shaman.modifier = halfSpeed();
+		buildOn(place(1), Prefabs.register(shaman, "test-prefabs/shaman"));
+		Frames.Run(2);
+		battle.destroyTurret(place(1));
+		Battle.built();
+		Assert.NotNull(bugs[1].GetComponent<SlowEffect>());
 	}
 
 	// A turret of the first kind whose shells are of the given kind, on the first place; it shoots the wave's
@@ -249,7 +301,12 @@ public class TurretTests : GameTest
 	[Fact]
 	public void AStunShellStunsTheBug()
 	{
-		Unit bug = shotWith(typeof(StunBullet), b => ((StunBullet)b).stakePrefab = Scene.prefab<UIWidget>("stake").gameObject);
+		// Its view has no aim point: the stake goes on the view.
+		Unit bug = shotWith(typeof(StunBullet), b =>
+		{
+			((StunBullet)b).stakePrefab = Scene.prefab<UIWidget>("stake").gameObject;
+			Object.DestroyImmediate(Resources.Load<GameObject>("bugs/pers_s_tough").transform.Find("view/aim").gameObject);
+		});
 		Assert.True(bug.isStunned);
 		Vector3 at = bug.transform.position;
 		Frames.RunSeconds(0.5f);

@@ -31,7 +31,7 @@ public class TurretInfoWindow : MonoBehaviour
 	{
 		gameObject.SetActive(true);
 		transform.position = worldPos;
-		if(currentTurr != null) _currentTurret = currentTurr.GetComponent<TurretChars>();
+		_currentTurret = currentTurr != null ? currentTurr.GetComponent<TurretChars>() : null;
 		_nextTurret = nextTurr.GetComponent <TurretChars>();
 		_turrData = nextTurr.GetComponent <Turret>();
 		fillView(); 
@@ -75,8 +75,12 @@ public class TurretInfoWindow : MonoBehaviour
 		if(_currentTurret != null)
 		{
 			attackValue.color = _nextTurret.stats.singleDamage > _currentTurret.stats.singleDamage ? Color.green : Color.white;
-			cooldownValue.color = _nextTurret.stats.cooldown > _currentTurret.stats.cooldown ? Color.green : Color.white;
+			cooldownValue.color = _nextTurret.stats.cooldown < _currentTurret.stats.cooldown ? Color.green : Color.white;
 			distanceValue.color = _nextTurret.stats.maxRadius > _currentTurret.stats.maxRadius ? Color.green : Color.white;
+		}
+		else
+		{
+			attackValue.color = cooldownValue.color = distanceValue.color = Color.white;
 		}
 	}
 

@@ -31,5 +31,6 @@ public class FireBallShell : Shell {
         }
 
         Destroy(gameObject, explosionDuration);
+        enabled = false;
     }
 }

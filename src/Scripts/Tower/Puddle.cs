@@ -48,15 +48,16 @@ public abstract class Puddle : SpriteResizable
 
     private void OnDestroy() 
     {
+        if ((object)_sightTrigger == null)
+        {
+            return;
+        }
+
         foreach(var go in _sightTrigger.enemiesInZone)
         {
             if(go != null)
             {
-                SlowEffect tmp = go.GetComponent<SlowEffect>();
-                if(tmp != null)
-                {
-                    tmp.effectSources--;
-                }
+                enemyOutSight(go);
             }
             else
             {

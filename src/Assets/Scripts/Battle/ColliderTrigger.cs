@@ -96,6 +96,11 @@ public class ColliderTrigger : EllipseTrigger
             }
         }
 
+        foreach (GameObject obj in towersInZone)
+        {
+            obj.GetComponent<Turret>().onDestroyed -= towerOutZone;
+        }
+
         gameObject.SetActive(false);
     }
 

@@ -72,7 +72,7 @@ public class TurretC03GunView : SpriteResizable
         foreach (GameObject unit in unitList)
         {
             Unit u = unit.GetComponent<Unit>();
-            if (u.charasteristics.group == Unit.Group.Group4)
+            if (u.charasteristics.group == Unit.Group.Group4 && inSector(unit))
             {
                 if (group4 == null)
                 {

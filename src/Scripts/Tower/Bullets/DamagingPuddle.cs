@@ -65,6 +65,11 @@ public class DamagingPuddle : TurretPuddle
     
     protected override void enemyOutSight(GameObject enemy)
     {
+		if( !affectFlying && enemy.GetComponent<Unit>().charasteristics.isFlying )
+		{
+			return;
+		}
+
         SlowEffect slow = enemy.GetComponent<SlowEffect>();
         if (slow != null)
         {

@@ -24,6 +24,10 @@ public class StunBullet : FastBullet
             Transform tr = unit.view.transform;
 
             Transform aim = unit.view.transform.FindChild("aim");
+            if (aim == null)
+            {
+                aim = tr;
+            }
             go.transform.position = new Vector3( aim.position.x, aim.position.y, BaseGameSettings.gamePositionZInFront( tr.transform.position ) );
 
             go.transform.parent = tr;

@@ -10,7 +10,7 @@ public class TrapPlaceCollider : MonoBehaviour {
 
 	private int collidersCount = 0;
 
-	private bool _canBePlaced = false;
+	private bool _canBePlaced = true;
 	
 	private TrapLevelData _data;
 

@@ -39,6 +39,10 @@ public class SlowingPuddle : TurretPuddle {
 
 	protected override void enemyOutSight(GameObject enemy)
 	{
+		if(!affectFlying && enemy.GetComponent<Unit>().charasteristics.isFlying) {
+			return;
+		}
+
 		SlowEffect eff = enemy.GetComponent<SlowEffect>();
 		
 		if(eff != null)

@@ -43,11 +43,7 @@ public class TurretShaman : Turret
         {
             foreach (GameObject enemy in _sightTrigger.enemiesInZone)
             {
-                var se = enemy.GetComponent<SlowEffect>();
-                if (se != null)
-                {
-                    --se.effectSources;
-                }
+                enemyOutSight(enemy);
             }
             _sightTrigger.onEnemyInZone -= enemyInSight;
             _sightTrigger.onEnemyOutZone -= enemyOutSight;
@@ -85,6 +81,11 @@ public class TurretShaman : Turret
 	
 	private void enemyOutSight(GameObject enemy)
 	{
+        if (!affectFlying && enemy.GetComponent<Unit>().charasteristics.isFlying)
+        {
+            return;
+        }
+
 		SlowEffect slowEffect = enemy.GetComponent<SlowEffect>();
 		
 		if (slowEffect != null)
