@@ -32,15 +32,15 @@ public class Tuple<T1,T2,T3>
         }
 
         Tuple<T1, T2, T3> o = (Tuple<T1, T2, T3>)obj;
-        if (!_1.Equals(o._1))
+        if (!Equals(_1, o._1))
         {
             return false;
         }
-        if (!_2.Equals(o._2))
+        if (!Equals(_2, o._2))
         {
             return false;
         }
-        if (!_3.Equals(o._3))
+        if (!Equals(_3, o._3))
         {
             return false;
         }
@@ -49,7 +49,7 @@ public class Tuple<T1,T2,T3>
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return ((_1 == null ? 0 : _1.GetHashCode()) * 31 + (_2 == null ? 0 : _2.GetHashCode())) * 31 + (_3 == null ? 0 : _3.GetHashCode());
     }
 
     public int CompareTo(Tuple<T1, T2, T3> other)
@@ -63,7 +63,7 @@ public class Tuple<T1,T2,T3>
         {
             return ReferenceEquals(a, b);
         }
-        return (a._1.Equals(b._1) && a._2.Equals(b._2) && a._3.Equals(b._3));
+        return (Equals(a._1, b._1) && Equals(a._2, b._2) && Equals(a._3, b._3));
     }
 
     public static bool operator !=(Tuple<T1, T2, T3> a, Tuple<T1, T2, T3> b)

@@ -190,6 +190,11 @@ public class AnthillTests : GameTest
 		Assert.Equal("30", bugs.healthLabel.text);
 		EncyclopediaBugListItem unmet = bugs.GetComponentsInChildren<EncyclopediaBugListItem>().Single(i => i.bugType == "pers_s_a1");
 		Assert.False(unmet.GetComponent<BoxCollider>().enabled);
+		// Met later, the bug can be picked at the next opening.
+		player.addEncounteredMonster("pers_s_a1");
+		States.Pop();
+		hub.showEncyclopedia();
+		Assert.True(unmet.GetComponent<BoxCollider>().enabled);
 
 		EncyclopediaTurretsWindow turrets = window.turretsPanel;
 		EncyclopediaTurretButton locked = turrets.GetComponentsInChildren<EncyclopediaTurretButton>(true).Single(b => b.type == Turret.Type.A02_1);

@@ -81,6 +81,10 @@ public class Mosquito : MonoBehaviour
 
 	private void onDamage()
 	{
+		if (hp <= 0)
+		{
+			return;
+		}
 		hp--;
 		anima.SetTrigger("Damage");
 		if(hp<=0)

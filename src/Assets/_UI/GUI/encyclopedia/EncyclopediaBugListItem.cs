@@ -13,6 +13,7 @@ public class EncyclopediaBugListItem : MonoBehaviour
 		_window = window_;
 		if (!Global.instance.playerManager.isNewMonster(bugType)) {
 			showIcon();
+			collider.enabled = true;
 		} else {
 			collider.enabled = false;
 		}
