@@ -127,7 +127,7 @@ public class UnitTests : GameTest
 			Frames.Run(1);
 		}
 		Assert.Equal("MoveToTarget", state(king));
-		// The king's melee skill listened to the bug's attack slots, not to his own.
+		// The bug in sight did not put the king's melee skill on his own attack slots.
 		System.Delegate slots = king.ai.onEmptyAttackSlot;
 		Assert.DoesNotContain(king.GetComponent<MeleeAttackSkill>(), (slots == null ? new System.Delegate[0] : slots.GetInvocationList()).Select(d => d.Target));
 	}
