@@ -168,7 +168,7 @@ public class Global : MonoBehaviour
         DontDestroyOnLoad(soundManagerObj);
 		soundManagerObj.transform.parent = transform;
 		
-        soundManager = soundManagerObj.AddComponent<SoundManager>() as SoundManager;
+        soundManager = soundManagerObj.AddComponent<SoundManager>();
         
 		Unibiller.onBillerReady += onBillerReady;
 		Unibiller.onPurchaseCompleteEvent += onPurchaseCompleted;

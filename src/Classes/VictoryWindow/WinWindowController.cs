@@ -62,8 +62,7 @@ public class WinWindowController : MonoBehaviour {
 	}
 	public void apdateRewardLable(int val)
 	{
-		int cashVal = (int) val;
-		rewardCount.text = cashVal.ToString(); 
+		rewardCount.text = val.ToString(); 
 	}
 	
 }

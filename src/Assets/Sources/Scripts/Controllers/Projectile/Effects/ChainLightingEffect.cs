@@ -41,7 +41,7 @@ public class ChainLightingEffect : MonoBehaviour
 
 				if (nextUnit != null)
 				{
-					ChainLightingEffect el = (nextUnit.gameObject.AddComponent<ChainLightingEffect>()) as ChainLightingEffect;
+					ChainLightingEffect el = nextUnit.gameObject.AddComponent<ChainLightingEffect>();
 
 					el.lastEnemies = lastEnemies - 1;
 					el.damage = (int)(damage * damageMod);
