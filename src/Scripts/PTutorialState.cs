@@ -86,7 +86,7 @@ public class PTutorialState : BaseState
 
 	public void onOKClick(int id)
 	{
-		if (id != -1)
+		if (id != TutorialManager.NONE)
 		{
 			Global.instance.completeTutorial(id);
 		}

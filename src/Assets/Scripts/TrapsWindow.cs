@@ -161,7 +161,7 @@ public class TrapsWindow : MonoBehaviour
 		if (tgl.value)
 		{
 			_inited = true;
-			currenTrapBttn = ((UIToggle)UIToggle.current).gameObject.GetComponent<TrapWindowListItem>();
+			currenTrapBttn = UIToggle.current.gameObject.GetComponent<TrapWindowListItem>();
 			autoselectProgressIcon();
 			fillUpgradeInfo();
 		}		
@@ -173,7 +173,7 @@ public class TrapsWindow : MonoBehaviour
 		
 		if (tgl.value)
 		{
-			currentTrapLvlBttn = ((UIToggle) UIToggle.current).gameObject.GetComponent<TrapProgressIcon>();
+			currentTrapLvlBttn = UIToggle.current.gameObject.GetComponent<TrapProgressIcon>();
 			fillUpgradeInfo();
 		}
 	}

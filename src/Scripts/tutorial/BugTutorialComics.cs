@@ -38,7 +38,7 @@ public class BugTutorialComics : MonoBehaviour
 
     public void onOKClick()
     {
-        States.State<PTutorialState>().onOKClick(-1);
+        States.State<PTutorialState>().onOKClick(TutorialManager.NONE);
         Destroy(gameObject);
     }
 }

@@ -41,15 +41,15 @@ public class AnthillTutorialManager : TutorialManager
         }
         else if (tutorial.skillsWasOpened == 0)
         {
-            showHint(skillsButton, LocDB.Get("#hint_go_to_king"), -1);
+            showHint(skillsButton, LocDB.Get("#hint_go_to_king"), TutorialManager.NONE);
         }
         else if (Global.instance.playerManager.getTraps().Count > 0 && !tutorial.trapTutorialInAnthillShowed)
         {
-            showHint(trapsButton, LocDB.Get("#hint_go_to_traps"), -1);
+            showHint(trapsButton, LocDB.Get("#hint_go_to_traps"), TutorialManager.NONE);
         }
         else if (tutorial.shopWasOpened == 0)
         {
-            showHint(shopButton, LocDB.Get("#hint_go_to_shop"), -1);
+            showHint(shopButton, LocDB.Get("#hint_go_to_shop"), TutorialManager.NONE);
         }
     }
 
@@ -61,13 +61,13 @@ public class AnthillTutorialManager : TutorialManager
     {
         if (tutorial.skillsWasOpened < 1)
         {
-            showHint(itemsListHint, LocDB.Get("#hint_items_list"), -1, 5f);
-            showHint(itemUpgradesHint, LocDB.Get("#hint_item_upgrades"), -1, 5f);
-            showHint(equippedItemsHint, LocDB.Get("#hint_items_equipped"), -1, 5f);
+            showHint(itemsListHint, LocDB.Get("#hint_items_list"), TutorialManager.NONE, 5f);
+            showHint(itemUpgradesHint, LocDB.Get("#hint_item_upgrades"), TutorialManager.NONE, 5f);
+            showHint(equippedItemsHint, LocDB.Get("#hint_items_equipped"), TutorialManager.NONE, 5f);
         }
         else if (tutorial.skillsWasOpened < 2)
         {
-            showHint(itemsArmorHint, LocDB.Get("#hint_items_armor"), -1, 5f);
+            showHint(itemsArmorHint, LocDB.Get("#hint_items_armor"), TutorialManager.NONE, 5f);
         }
 
         tutorial.skillsWasOpened++;
@@ -79,8 +79,8 @@ public class AnthillTutorialManager : TutorialManager
         {
             tutorial.upgradesWasOpened++;
 
-            showHint(upgradesResetHint, LocDB.Get("#hint_upgrades_reset"), -1, 5f);
-            showHint(upgradesBuyHint, LocDB.Get("#hint_upgrades_buy"), -1, 5f);
+            showHint(upgradesResetHint, LocDB.Get("#hint_upgrades_reset"), TutorialManager.NONE, 5f);
+            showHint(upgradesBuyHint, LocDB.Get("#hint_upgrades_buy"), TutorialManager.NONE, 5f);
         }
     }
 
@@ -88,9 +88,9 @@ public class AnthillTutorialManager : TutorialManager
     {
         if (Global.instance.playerManager.getTraps().Count > 0 && !tutorial.trapTutorialInAnthillShowed)
         {
-            showHint(trapsListHint, LocDB.Get("#hint_traps_list"), -1, 5f);
-            showHint(trapUpgradesHint, LocDB.Get("#hint_trap_upgrades"), -1, 5f);
-            showHint(equippedTrapsHint, LocDB.Get("#hint_traps_equipped"), -1, 5f);
+            showHint(trapsListHint, LocDB.Get("#hint_traps_list"), TutorialManager.NONE, 5f);
+            showHint(trapUpgradesHint, LocDB.Get("#hint_trap_upgrades"), TutorialManager.NONE, 5f);
+            showHint(equippedTrapsHint, LocDB.Get("#hint_traps_equipped"), TutorialManager.NONE, 5f);
 
             tutorial.trapTutorialInAnthillShowed = true;
         }

@@ -45,7 +45,7 @@ public class BattleTutorialGUI : TutorialManager
         if (difficulty == 0 && turrets.Count > 0) // first difficulty only
         {
             List<string> images = new List<string>();
-            int id = -1;
+            int id = TutorialManager.NONE;
 
             switch (level)
             {
@@ -171,9 +171,9 @@ public class BattleTutorialGUI : TutorialManager
             if (!tutorial.firstInstructionsShowed && !_firstWaveStarted)
             {
                 showHint(hpBarHint, LocDB.Get("#hint_tip_hp_bar"), TutorialManager.BATTLE_AFTER_WAVE1, 7f);
-                showHint(gearsHint, LocDB.Get("#hint_tip_gears"), -1, 7f);
-                showHint(waveBarHint, LocDB.Get("#hint_tip_wave_bar"), -1, 7f);
-                showHint(pauseHint, LocDB.Get("#hint_tip_pause"), -1, 7f);
+                showHint(gearsHint, LocDB.Get("#hint_tip_gears"), TutorialManager.NONE, 7f);
+                showHint(waveBarHint, LocDB.Get("#hint_tip_wave_bar"), TutorialManager.NONE, 7f);
+                showHint(pauseHint, LocDB.Get("#hint_tip_pause"), TutorialManager.NONE, 7f);
                 _firstWaveStarted = true;
             }
         }

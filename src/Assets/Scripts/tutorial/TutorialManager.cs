@@ -27,7 +27,7 @@ public class TutorialManager : MonoBehaviour {
     public GameObject hintPrefab;
 
     private List<GameObject> hints;
-    private int currentId = -1;
+    private int currentId = NONE;
 
     protected void showHint (Transform place, string text, int id)
     {
@@ -84,11 +84,11 @@ public class TutorialManager : MonoBehaviour {
         }
         hints.Clear();
 
-        if (currentId != -1)
+        if (currentId != NONE)
         {
             Global.instance.completeTutorial(currentId);
 
-            currentId = -1;
+            currentId = NONE;
         }
     }
 }
