@@ -24,7 +24,7 @@ public class AnimatedWindow : MonoBehaviour {
 	{
 		if (_isShowing)
 		{
-			UIWidget[] widgets = transform.GetComponentsInChildren<UIWidget>() as UIWidget[];
+			UIWidget[] widgets = transform.GetComponentsInChildren<UIWidget>();
 			foreach(UIWidget w in widgets)
 			{
 				w.MarkAsChanged();
